@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class InsCube : MonoBehaviour
+{
+	private bool isIns;
+	public GameObject cubePre;
+	public GameObject cubeObj;
+	public Transform cubePos;
+	public BoxPengzhuang bpz;
+	public Transform AniTrans;
+	public Transform aniTrans;
+	public GameObject rr;
+	public InsCube()
+	{
+	}
+	public virtual void Update()
+	{
+	}
+	public virtual void OnTriggerEnter(Collider other)
+	{
+		// Only the server spawns the cube. AllBuffered also runs ins on the server, which sets
+		// isIns and stops repeat spawns.
+		if (!isIns && other.tag == "Player" && Network.isServer)
+		{
+			cubeObj = ((GameObject)(Network.Instantiate(cubePre, transform.position, transform.rotation, 0)));
+			networkView.RPC("ins", UnityEngine.RPCMode.AllBuffered, new object[0]);
+		}
+	}
+	[RPC]
+	public virtual void ins()
+	{
+		// Hands the spawned cube this object's animation target and target object, then parents it
+		// here.
+		bpz = ((BoxPengzhuang)(cubeObj.GetComponent(typeof(BoxPengzhuang))));
+		bpz.AniTrans = AniTrans;
+		bpz.aniTrans = AniTrans;
+		bpz.TargetObject = rr;
+		bpz.transform.parent = transform;
+		isIns = true;
+	}
+}

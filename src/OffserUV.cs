@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class OffserUV : MonoBehaviour
+{
+	public float scrollSpeedX;
+	public float scrollSpeedY;
+	public float RotateY;
+	public virtual void Update()
+	{
+		// Offset comes from total elapsed time; the rotation adds RotateY degrees every frame.
+		float num = Time.time * scrollSpeedX;
+		float num2 = Time.time * scrollSpeedY;
+		renderer.material.mainTextureOffset = new Vector2(num, num2);
+		transform.Rotate(0f, RotateY, 0f);
+	}
+}
