@@ -471,6 +471,14 @@ public class PrivateStatus : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Sent by EnemyDamage when this player stomps an enemy; credits the player with that score.
+    /// </summary>
+    public void caiguai(int i)
+    {
+        addScore(i);
+    }
+
     public void addZi(string i)
     {
         if (networkView.isMine) EffectFontP.StartCoroutine(EffectFontP.SpawnEffect(0, this.transform, i.ToString()));

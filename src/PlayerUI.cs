@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Player component that ThirdPersonNetworkInit disables on remote copies.
+/// </summary>
+[System.Serializable]
+public class PlayerUI : MonoBehaviour
+{
+}
