@@ -316,9 +316,14 @@ namespace UnityEngine
 				Animation a = go && go.activeSelf ? go.animation : null;
 				if (a) a.Advance(Time.deltaTime);
 			}
+			ProcessDestroys();
+			if (pendingLevel >= 0) LoadLevel();
+		}
+
+		static void ProcessDestroys()
+		{
 			foreach (KeyValuePair<Object, float> d in destroys.ToArray())
 				if (Time.time >= d.Value) { destroys.Remove(d); DestroyNow(d.Key); }
-			if (pendingLevel >= 0) LoadLevel();
 		}
 
 		internal static void RequestLevel(int index) { pendingLevel = index; }
@@ -347,6 +352,8 @@ namespace UnityEngine
 			BeginBuild();
 			try { level.Value(); }
 			finally { EndBuild(); }
+			// What the new scene destroyed while waking is gone before its first frame.
+			ProcessDestroys();
 		}
 	}
 
