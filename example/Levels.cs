@@ -10,6 +10,25 @@ public static class Levels
 	public static readonly string[] PlayerClips = { "Idle", "Walk", "Run", "Slide", "Jump", "Fall", "Fall1", "daJump", "daFall",
 		"MultiJump", "StartGliding", "StopGliding", "Walljump", "WallSlide", "XiaDun", "ZhanQi", "Fire", "yun", "die", "flag", "guoguan" };
 
+	/// <summary>A fresh start: the engine's state and the scripts' static flags as a new run has them.</summary>
+	public static void Reset()
+	{
+		Host.Reset();
+		BuildServer.canBuildServer = true;
+		MenuUIControl.isSound = true;
+		MenuUIControl.isOnline = false;
+		PrivateStatus.isDead = false;
+		PrivateStatus.flagfall = false;
+		PrivateStatus.BossYibianDie = false;
+		PrivateStatus.playerStatusId = 1;
+		GUIControl.bossDie = false;
+		SpawnPrefab1.point2 = false;
+		PlayerAttack.isbinghua = false;
+		helpGUI.canHelp = false;
+		helpGUI.xianshi = false;
+		audios.myCanPlay = true;
+	}
+
 	public static AudioClip Sound(string name) { return new AudioClip { name = name, length = 0.5f }; }
 
 	public static Animation Clips(GameObject go, params string[] names)

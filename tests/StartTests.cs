@@ -8,8 +8,7 @@ public class StartTests
 {
 	public StartTests()
 	{
-		Host.Reset();
-		BuildServer.canBuildServer = true;
+		Levels.Reset();
 		Host.RegisterLevel(0, "start", () => new GameObject("BuildServer", typeof(NetworkView), typeof(BuildServer)));
 		Host.RegisterLevel(1, "water_mune", () => new GameObject("menu"));
 		Host.RegisterLevel(4, "lobby", () => new GameObject("BuildServer", typeof(NetworkView), typeof(BuildServer)));
