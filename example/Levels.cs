@@ -243,4 +243,39 @@ public static class Levels
 			return s;
 		});
 	}
+
+	/// <summary>A coin (itemControlJinBi): a trigger that pays MessageName to the player once and goes.</summary>
+	public static itemControlJinBi Coin(Vector3 position, string message)
+	{
+		GameObject coin = Block("coin", position, new Vector3(0.6f, 0.6f, 1), "Untagged", true);
+		coin.AddComponent<NetworkView>();
+		coin.AddComponent<AudioSource>();
+		itemControlJinBi item = coin.AddComponent<itemControlJinBi>();
+		item.MessageName = message;
+		item.par = coin;
+		item.aniTrans = coin.transform;
+		item.canDes = true;
+		item.myAudio = Sound("coin");
+		Clips(coin, "JinBiScale");
+		return item;
+	}
+
+	/// <summary>A prize box (BoxPengzhuang) to hit from below; its prize is an effect id rolled by RollBounds.</summary>
+	public static BoxPengzhuang Box(Vector3 position)
+	{
+		GameObject box = Block("box", position, Vector3.one);
+		box.AddComponent<NetworkView>();
+		box.AddComponent<AudioSource>();
+		GameObject graphic = Child(box, "box graphic", Vector3.zero);
+		Clips(graphic, "idle", "ShuiJing_DingKai", "MuKuai_DingKai");
+		GameObject lines = Child(box, "lines", Vector3.zero);
+		lines.AddComponent<Renderer>();
+		BoxPengzhuang b = box.AddComponent<BoxPengzhuang>();
+		b.AniTrans = graphic.transform;
+		b.aniTrans = graphic.transform;
+		b.TargetObject = lines;
+		b.offset = 0.5f;
+		b.myAudio = Sound("ding");
+		return b;
+	}
 }
