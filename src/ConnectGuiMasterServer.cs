@@ -40,6 +40,9 @@ public class ConnectGuiMasterServer : MonoBehaviour
 	}
 	public virtual void JoinLevel (HostData host, string password)
 	{
+		// The lobby's own server (BuildServer) must go before this peer can connect as a client.
+		if (Network.isServer || Network.isClient)
+			Network.Disconnect();
 		Network.Connect(host, password);
 	}
 }

@@ -55,6 +55,7 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool isPrefab;
 		internal bool activeSelf = true;
+		internal int bornFrame = Time.frameCount;
 		public string tag = "Untagged";
 		public int layer;
 

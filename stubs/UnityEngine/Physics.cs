@@ -174,7 +174,8 @@ namespace UnityEngine
 
 		internal static void Clear() { touching.Clear(); gravity = new Vector3(0, -9.81f, 0); }
 
-		static bool Live(Component c) { return c && c.gameObject.activeSelf && !c.gameObject.isPrefab; }
+		// An object made during a frame joins the physics on the next one, after its Start.
+		static bool Live(Component c) { return c && c.gameObject.activeSelf && !c.gameObject.isPrefab && c.gameObject.bornFrame < Time.frameCount; }
 
 		static List<Collider> Colliders()
 		{
