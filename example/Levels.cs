@@ -227,12 +227,13 @@ public static class Levels
 			Clips(graphic, "walk", "run", "jump", "show", "die1", "die2", "GuaiDead");
 			XiaoBingAI ai = s.AddComponent<XiaoBingAI>();
 			ai.donghua = graphic.transform;
-			ai.moveSpeed = 50;
+			ai.moveSpeed = -50;
 			ai.myScore = 100;
 			ai.dieAudio = Sound("die");
-			GameObject zone = Block("stomp zone", Vector3.zero, new Vector3(0.8f, 0.3f, 1), "Untagged", true);
+			GameObject zone = Block("stomp zone", Vector3.zero, new Vector3(0.8f, 0.6f, 1), "Untagged", true);
 			zone.transform.parent = s.transform;
-			zone.transform.localPosition = new Vector3(0, 0.6f, 0);
+			zone.transform.localPosition = new Vector3(0, 1.1f, 0);
+			zone.layer = 2;
 			EnemyDamage damage = zone.AddComponent<EnemyDamage>();
 			damage.XBai = ai;
 			damage.par = s;

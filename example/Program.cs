@@ -19,12 +19,12 @@ public static class Program
 		Host.RegisterLevel(3, "water_a1", () =>
 		{
 			Levels.Scene();
-			Levels.Spawner(new Vector3(0, 1.1f, 0), Levels.PlayerPrefab());
-			box = Levels.Box(new Vector3(5, 3.6f, 0));
+			Levels.Spawner(new Vector3(1, 1.1f, 0), Levels.PlayerPrefab());
+			box = Levels.Box(new Vector3(4, 3.6f, 0));
 			box.RollBound2 = 100;
 			box.PrizeId1 = 7;
-			Levels.Coin(new Vector3(9, 1, 0), "dajinbi");
-			Network.Instantiate(Levels.SoldierPrefab(), new Vector3(17, 0.5f, 0), Quaternion.identity, 0);
+			Levels.Coin(new Vector3(8, 1, 0), "dajinbi");
+			Network.Instantiate(Levels.SoldierPrefab(), new Vector3(20, 0.5f, 0), Quaternion.identity, 0);
 		});
 		Host.LoadLevel(0);
 		Host.Step(2);
@@ -37,7 +37,7 @@ public static class Program
 
 		Console.WriteLine("== walk right");
 		Host.SetAxis("Horizontal", 0.4f);
-		Play(() => player.transform.position.x >= 4.4f);
+		Play(() => player.transform.position.x >= 3.4f);
 		Console.WriteLine("== jump into the box");
 		Host.Click(jump);
 		Play(() => player.Pmove.current_mode == playerStates.Falling);
@@ -46,14 +46,15 @@ public static class Program
 		Console.WriteLine("== walk on to the coin");
 		Play(() => player.jinbi > 0 || player.transform.position.x > 11);
 		Console.WriteLine("== the box gave prize " + box.ID + (GameObject.Find("effect " + box.ID + "(Clone)") ? ", shown above it" : ""));
-		Console.WriteLine("== jump on the soldier");
-		Host.SetAxis("Horizontal", 1);
-		Play(() => !soldier || player.transform.position.x >= soldier.transform.position.x - 6);
+		Console.WriteLine("== wait for the soldier and jump on it");
+		Host.SetAxis("Horizontal", 0);
+		Play(() => !soldier || soldier.transform.position.x - player.transform.position.x < 2);
 		Host.Click(jump);
 		// In the air the stick steers onto the soldier, as a player would.
 		Play(() =>
 		{
-			float gap = soldier ? soldier.transform.position.x - player.transform.position.x : 0;
+			float gap = soldier ? soldier.transform.position.x - player.transform.position.x
+				+ (soldier.rigidbody.velocity.x - player.rigidbody.velocity.x) * 0.4f : 0;
 			Host.SetAxis("Horizontal", gap > 0.2f ? 1 : gap < -0.2f ? -1 : 0);
 			return !soldier || player.Pjump.jumped == 0;
 		}, 240);

@@ -73,6 +73,9 @@ public class PlayerMovement : MonoBehaviour
 		if (!player_can_move)
 			return;
 		last_velocity = rigidbody.velocity;
+		// PlayerJumping steers in the air by movex too.
+		Vector3 axis = return_real_axis();
+		movex = axis.x;
 		if (current_mode != playerStates.Idle && current_mode != playerStates.Walking && current_mode != playerStates.Running && current_mode != playerStates.Stopping)
 		{
 			// Off the ground a crouch ends without its clip; the air modes play their own.
@@ -85,8 +88,6 @@ public class PlayerMovement : MonoBehaviour
 			return;
 		}
 		playerStates old_mode = current_mode;
-		Vector3 axis = return_real_axis();
-		movex = axis.x;
 		int input_direction = movex > 0 ? 1 : -1;
 		if (Mathf.Abs(movex) > 0.1f)
 		{

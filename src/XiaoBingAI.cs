@@ -233,7 +233,7 @@ public class XiaoBingAI : MonoBehaviour
 	/// <summary>
 	/// Setting die first makes repeat calls do nothing. Only the server sends the death RPC.
 	/// </summary>
-	public virtual void OnCaughtByCai ()
+	public virtual void BeCai ()
 	{
 		if (!die)
 		{
@@ -243,7 +243,7 @@ public class XiaoBingAI : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Same guard as OnCaughtByCai, but uses "die2" instead of "die1".
+	/// Same guard as BeCai, but uses "die2" instead of "die1".
 	/// </summary>
 	public virtual void BeHit ()
 	{
