@@ -199,7 +199,10 @@ public static class Levels
 		return spawn;
 	}
 
-	/// <summary>A running level with the player spawned at position (two frames: the spawner's Start, then the player's).</summary>
+	/// <summary>
+	/// A running level with the player spawned at position (two frames: the spawner's Start, then the player's).
+	/// Not at x 0, z 0: PlayerJumping takes a ground hit at the origin for no ground.
+	/// </summary>
 	public static PrivateStatus Play(Vector3 position)
 	{
 		if (Network.peerType == NetworkPeerType.Disconnected) Server();

@@ -45,6 +45,7 @@ public static class Program
 		Play(() => player.Pmove.current_mode != playerStates.Falling);
 		Console.WriteLine("== walk on to the coin");
 		Play(() => player.jinbi > 0 || player.transform.position.x > 11);
+		Console.WriteLine("== coins " + player.jinbi + ", score " + player.score);
 		Console.WriteLine("== the box gave prize " + box.ID + (GameObject.Find("effect " + box.ID + "(Clone)") ? ", shown above it" : ""));
 		Console.WriteLine("== wait for the soldier and jump on it");
 		Host.SetAxis("Horizontal", 0);
@@ -66,18 +67,16 @@ public static class Program
 		Console.WriteLine("== score " + player.score + ", coins " + player.jinbi + ", lives " + player.playerNum);
 	}
 
-	// Steps frames until done (or the limit), printing mode changes and what the game logged.
+	// Steps frames until done (or the limit), printing the player's mode changes; the game's own log prints itself.
 	static void Play(Func<bool> done, int limit = 600)
 	{
 		for (int i = 0; i < limit && (i == 0 || !done()); i++)
 		{
-			int logged = Host.Log.Count;
 			Host.Step();
 			if (!player) return;
 			string mode = player.Pmove.current_mode.ToString();
 			if (mode != lastMode) Console.WriteLine(string.Format("t={0:F2} x={1:F1} y={2:F1} mode {3}", Time.time, player.transform.position.x, player.transform.position.y, mode));
 			lastMode = mode;
-			for (int l = logged; l < Host.Log.Count; l++) Console.WriteLine("   log: " + Host.Log[l]);
 		}
 	}
 }
