@@ -247,7 +247,7 @@ public class ItemTests
 		CaiBoFang cai = Levels.Block("cai", new Vector3(0, 0.5f, 0), new Vector3(2, 1, 2)).AddComponent<CaiBoFang>();
 		Levels.Clips(cai.gameObject, "RsTri_Rotation Left Animation");
 		Host.Step(5);
-		Assert.False(cai.animation.isPlaying);
+		Assert.False(cai.animation.IsPlaying("RsTri_Rotation Left Animation"));
 		Host.Step(35);
 		float t = Time.time;
 		Assert.Equal(new Vector2(t * 0.5f, t * 0.25f), uv.renderer.material.mainTextureOffset);

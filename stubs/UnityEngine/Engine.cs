@@ -296,7 +296,6 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.realtimeSinceStartup += dt;
 			Input.BeginFrame();
 			foreach (KeyValuePair<GameObject, string> click in clicks.ToArray())
 				if (click.Key && click.Key.activeSelf) Send(click.Key, click.Value, new object[0], false);

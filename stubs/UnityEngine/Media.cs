@@ -10,8 +10,7 @@ namespace UnityEngine
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
-	public enum KeyCode { None, Space, Return, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, A, D, S, W }
+	public enum KeyCode { A, D }
 	public enum iPhoneMovieControlMode { Full, Minimal, CancelOnTouch, Hidden }
 	public enum iPhoneMovieScalingMode { None, AspectFit, AspectFill, Fill }
 
@@ -49,7 +48,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		internal readonly List<AnimationState> states = new List<AnimationState>();
 		WrapMode wrap;
@@ -60,8 +59,6 @@ namespace UnityEngine
 		}
 
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
-		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
-		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -81,13 +78,7 @@ namespace UnityEngine
 		}
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name, mode); }
 		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null) { s.enabled = false; s.time = 0; }
-		}
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = this[name];
@@ -135,7 +126,6 @@ namespace UnityEngine
 		public void Play() { isPlaying = true; played.Add(clip); }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { played.Add(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
 		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
 		{
 			AudioSource a = (AudioSource)source;
@@ -197,8 +187,7 @@ namespace UnityEngine
 		public static float deltaTime;
 		public static float timeScale = 1;
 		public static int frameCount;
-		public static float realtimeSinceStartup;
-		internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1; frameCount = 0; realtimeSinceStartup = 0; }
+		internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1; frameCount = 0; }
 	}
 
 	/// <summary>Keys, buttons and axes as the host sets them; a change shows as Down or Up for one frame.</summary>
@@ -227,8 +216,6 @@ namespace UnityEngine
 		static bool Changed(string name) { int f; return changed.TryGetValue(name, out f) && f == Time.frameCount; }
 
 		public static bool GetKey(KeyCode key) { return Held("key:" + key); }
-		public static bool GetKeyDown(KeyCode key) { return Held("key:" + key) && Changed("key:" + key); }
-		public static bool GetButton(string name) { return Held(name); }
 		public static bool GetButtonDown(string name) { return Held(name) && Changed(name); }
 		public static bool GetButtonUp(string name) { return !Held(name) && Changed(name); }
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
@@ -251,7 +238,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
 	}
 
@@ -272,7 +258,6 @@ namespace UnityEngine
 			Host.Log.Add(text);
 			Console.WriteLine(text);
 		}
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message)
 		{
 			string text = "Error: " + message;

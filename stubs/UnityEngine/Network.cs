@@ -24,13 +24,11 @@ namespace UnityEngine
 	public struct NetworkViewID
 	{
 		internal int id;
-		public override string ToString() { return "AllocatedID: " + id; }
 	}
 
 	public struct NetworkMessageInfo
 	{
 		public NetworkPlayer sender;
-		public double timestamp;
 		public NetworkView networkView;
 	}
 
@@ -38,7 +36,6 @@ namespace UnityEngine
 	{
 		public string gameType;
 		public string gameName;
-		public string comment;
 		public string[] ip;
 		public int port;
 		public bool passwordProtected;
@@ -52,7 +49,6 @@ namespace UnityEngine
 		internal NetworkPlayer ownerPlayer;
 		public int group;
 		public NetworkViewID viewID;
-		public Component observed;
 		public NetworkPlayer owner { get { return ownerPlayer; } }
 		public bool isMine { get { return ownerPlayer == Network.player; } }
 
@@ -74,8 +70,6 @@ namespace UnityEngine
 		{
 			NetworkView v = (NetworkView)source;
 			group = v.group;
-			Object o;
-			observed = v.observed != null && map.TryGetValue(v.observed, out o) ? (Component)o : v.observed;
 			viewID = new NetworkViewID { id = ++Network.lastViewID };
 		}
 	}
@@ -95,7 +89,6 @@ namespace UnityEngine
 
 		public static bool isServer { get { return peerType == NetworkPeerType.Server; } }
 		public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
-		public static NetworkPlayer[] connections { get { return clients.ToArray(); } }
 
 		internal static void Reset()
 		{
@@ -143,7 +136,6 @@ namespace UnityEngine
 		}
 
 		public static void Disconnect() { Drop(NetworkDisconnection.Disconnected); }
-		public static void Disconnect(int timeout) { Disconnect(); }
 
 		internal static void Drop(NetworkDisconnection how)
 		{
@@ -191,7 +183,7 @@ namespace UnityEngine
 					((NetworkView)c).ownerPlayer = owner;
 					((NetworkView)c).group = group;
 				}
-			NetworkMessageInfo info = new NetworkMessageInfo { sender = owner, timestamp = Time.time, networkView = root.networkView };
+			NetworkMessageInfo info = new NetworkMessageInfo { sender = owner, networkView = root.networkView };
 			foreach (Transform t in all) Engine.Send(t.gameObject, "OnNetworkInstantiate", new object[] { info }, false);
 			return copy;
 		}
@@ -227,7 +219,7 @@ namespace UnityEngine
 		{
 			HostData h = new HostData
 			{
-				gameType = gameType, gameName = gameName, comment = "", ip = new string[] { ip }, port = port,
+				gameType = gameType, gameName = gameName, ip = new string[] { ip }, port = port,
 				password = password ?? "", passwordProtected = !string.IsNullOrEmpty(password), connectedPlayers = 1, playerLimit = 32
 			};
 			hosts.Add(h);
@@ -240,7 +232,6 @@ namespace UnityEngine
 			if (!Network.isServer) { Debug.LogError("It's not possible to register a host until it is running."); return; }
 			UnregisterHost();
 			own = Add(gameTypeName, gameName, Network.incomingPassword, "127.0.0.1", Network.listenPort);
-			own.comment = comment;
 			own.playerLimit = Network.maxConnections;
 			Debug.Log("Registered game " + gameName);
 		}

@@ -135,7 +135,6 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.objects) if (go && go.activeSelf && go.tag == tag) return go;
 			return null;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 
 	public class Component : Object
@@ -157,7 +156,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
@@ -189,11 +187,10 @@ namespace UnityEngine
 		internal bool awoken, started;
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -219,7 +216,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		// Setting the parent keeps the world position and rotation.
@@ -237,15 +233,11 @@ namespace UnityEngine
 				rotation = r;
 			}
 		}
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string name)
 		{
 			foreach (Transform c in children) if (c.name == name) return c;
 			return null;
 		}
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// This transform and every transform under it, parents first.
 		internal List<Transform> Hierarchy()
@@ -263,15 +255,12 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 v) { position += rotation * v; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 v, Space space) { if (space == Space.World) position += v; else Translate(v); }
 		public void Rotate(Vector3 euler) { localRot = localRot * Quaternion.Euler(euler); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void LookAt(Vector3 target) { if (target != position) rotation = Quaternion.LookRotation(target - position); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
 		{

@@ -25,14 +25,10 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1;
-		public float drag;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public bool freezeRotation;
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (mode == ForceMode.Force) velocity += force / mass * Time.deltaTime;
@@ -46,10 +42,8 @@ namespace UnityEngine
 			Rigidbody r = (Rigidbody)source;
 			velocity = r.velocity;
 			mass = r.mass;
-			drag = r.drag;
 			useGravity = r.useGravity;
 			isKinematic = r.isKinematic;
-			freezeRotation = r.freezeRotation;
 		}
 	}
 
@@ -134,9 +128,7 @@ namespace UnityEngine
 		public GameObject gameObject;
 		public Collider collider;
 		public Rigidbody rigidbody;
-		public Transform transform { get { return gameObject.transform; } }
 		public ContactPoint[] contacts;
-		public Vector3 relativeVelocity;
 	}
 
 	public struct RaycastHit
@@ -146,7 +138,6 @@ namespace UnityEngine
 		public float distance;
 		Collider hitCollider;
 		public Collider collider { get { return hitCollider; } internal set { hitCollider = value; } }
-		public Rigidbody rigidbody { get { return hitCollider != null ? hitCollider.attachedRigidbody : null; } }
 		public Transform transform
 		{
 			get
@@ -276,14 +267,13 @@ namespace UnityEngine
 				else if (bmin >= amin && bmax <= amax) point[axis] = b.center[axis];
 				else point[axis] = (Mathf.Max(amin, bmin) + Mathf.Min(amax, bmax)) / 2;
 			}
-			Rigidbody rb = other.attachedRigidbody, ra = self.attachedRigidbody;
+			Rigidbody rb = other.attachedRigidbody;
 			return new Collision
 			{
 				gameObject = rb ? rb.gameObject : other.gameObject,
 				collider = other,
 				rigidbody = rb,
-				contacts = new ContactPoint[] { new ContactPoint { point = point } },
-				relativeVelocity = (rb ? rb.velocity : Vector3.zero) - (ra ? ra.velocity : Vector3.zero)
+				contacts = new ContactPoint[] { new ContactPoint { point = point } }
 			};
 		}
 
@@ -329,11 +319,6 @@ namespace UnityEngine
 		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)
 		{
-			return Raycast(origin, direction, out hit, distance, DefaultRaycastLayers);
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
-		{
-			RaycastHit hit;
 			return Raycast(origin, direction, out hit, distance, DefaultRaycastLayers);
 		}
 	}
