@@ -21,17 +21,9 @@ public class ItemTests
 		Host.Run(wait);
 	}
 
-	// A solid networked box; its animated child is also its texture target.
 	static BoxPengzhuang Box(Vector3 at, int id)
 	{
-		GameObject b = Levels.Block("box", at, Vector3.one);
-		b.AddComponent<NetworkView>();
-		b.AddComponent<AudioSource>();
-		BoxPengzhuang box = b.AddComponent<BoxPengzhuang>();
-		GameObject ani = Levels.Child(b, "ani", Vector3.zero);
-		Levels.Clips(ani, "idle", "ShuiJing_DingKai", "MuKuai_DingKai");
-		box.AniTrans = box.aniTrans = ani.transform;
-		box.TargetObject = ani;
+		BoxPengzhuang box = Levels.Box(at);
 		box.ID = id;
 		return box;
 	}
