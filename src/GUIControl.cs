@@ -31,15 +31,12 @@ public class GUIControl : MonoBehaviour
 	{
 		if (ps == null)
 			return;
-		if (scoreText != null)
-			scoreText.Text = ps.score.ToString();
-		if (jinbiText != null)
-			jinbiText.Text = ps.jinbi.ToString();
+		scoreText.Text = ps.score.ToString();
+		jinbiText.Text = ps.jinbi.ToString();
 	}
 	public virtual void PlayerNumShow ()
 	{
-		if (ps != null && playerNumText != null)
-			playerNumText.Text = ps.playerNum.ToString();
+		playerNumText.Text = ps.playerNum.ToString();
 	}
 	public virtual void isGuoGuanMen ()
 	{
@@ -61,8 +58,7 @@ public class GUIControl : MonoBehaviour
 	}
 	public virtual void doWuding ()
 	{
-		if (wuding != null)
-			wuding.SetActiveRecursively(true);
+		wuding.SetActiveRecursively(true);
 	}
 	/// <summary>
 	/// Recentres the move stick before a scene change.
