@@ -300,14 +300,16 @@ namespace UnityEngine
 			foreach (KeyValuePair<GameObject, string> click in clicks.ToArray())
 				if (click.Key && click.Key.activeSelf) Send(click.Key, click.Value, new object[0], false);
 			clicks.Clear();
-			foreach (MonoBehaviour s in Scripts())
+			// Scripts made during this frame start on the next one, so one list serves every pass.
+			IEnumerable<MonoBehaviour> scripts = Scripts();
+			foreach (MonoBehaviour s in scripts)
 				if (!s.started && s.isEnabled && Live(s) && s.awoken) { s.started = true; Call(s, "Start"); }
-			foreach (MonoBehaviour s in Scripts())
+			foreach (MonoBehaviour s in scripts)
 				if (s.started && s.isEnabled && Live(s)) Call(s, "FixedUpdate");
 			Physics.Step(Time.deltaTime);
-			foreach (MonoBehaviour s in Scripts())
+			foreach (MonoBehaviour s in scripts)
 				if (s.started && s.isEnabled && Live(s)) Call(s, "Update");
-			foreach (MonoBehaviour s in Scripts())
+			foreach (MonoBehaviour s in scripts)
 				if (s.started && s.isEnabled && Live(s)) Call(s, "LateUpdate");
 			StepCoroutines();
 			foreach (GameObject go in objects.ToArray())
