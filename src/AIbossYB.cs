@@ -184,7 +184,7 @@ public class AIbossYB : MonoBehaviour{
 					collision.gameObject.SendMessage("beHit",transform.position.x,SendMessageOptions.RequireReceiver);
 				}else{
 					//获得玩家分数
-					die=true;
+					hp=0;
 					collision.gameObject.SendMessage("addScore",myScore,SendMessageOptions.RequireReceiver);
 					//BOSS 被碰 运行烟花等特效
 					BeHit();

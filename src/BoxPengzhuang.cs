@@ -79,6 +79,7 @@ public class BoxPengzhuang : MonoBehaviour {
 				aniTrans.animation.wrapMode=WrapMode.ClampForever;
 				networkView.RPC("PlayAnia",RPCMode.All,"idle");
 				collider.isTrigger=true;
+				canDing=false;
 				yield return new WaitForSeconds(2);
 				Destroy(aniTrans.gameObject);
 				yield break;
@@ -103,6 +104,7 @@ public class BoxPengzhuang : MonoBehaviour {
 					aniTrans.animation.wrapMode=WrapMode.Once;
 					networkView.RPC("PlayAnia",RPCMode.All,"idle");
 					collider.isTrigger=true;
+					canDing=false;
 					yield return new WaitForSeconds(2);
 					Destroy(aniTrans.gameObject);
 					yield break;
@@ -122,7 +124,7 @@ public class BoxPengzhuang : MonoBehaviour {
 			if(MessageName!=string.Empty)
 				other.SendMessage(MessageName,num,SendMessageOptions.RequireReceiver);
 			
-			// Set only after a prize roll, so a box of any other type gives one prize.
+			// Set after a prize roll too, so a box of any other type gives one prize.
 			canDing=false;
 		}
 		}

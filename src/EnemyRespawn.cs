@@ -42,6 +42,11 @@ public class EnemyRespawn : MonoBehaviour {
 		}
 	}
 	
+	public void OnTriggerExit(Collider other) {
+		if(other.tag == "Player")
+			wasOutside = true;
+	}
+	
 	public IEnumerator Cooldown(){
 		pp = false;
 		// The cooldown is reloadtime seconds, which is 300 by default.

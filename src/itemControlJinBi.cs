@@ -17,7 +17,7 @@ public class itemControlJinBi : MonoBehaviour {
 		public AudioClip myAudio;
 
 		/// <summary>
-		/// Set only on the server at the first pickup, so a coin pays out once.
+		/// Set only on the server at the first pickup, so a coin pays out once until it goes back to its pool.
 		/// </summary>
 		private bool can;
 
@@ -74,6 +74,7 @@ public class itemControlJinBi : MonoBehaviour {
 	[RPC]
 	void DesEffects(int i)
 	{
+		can=false;
 		Effect.UnspawnEffect(id,par);
 	}
 	

@@ -269,8 +269,15 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void BossYBFacesThePlayerTurnsAtQiangThrowsAndDiesAfterSixHits()
+	public void BossYBDiesToAStarTouchFacesThePlayerTurnsAtQiangThrowsAndDiesAfterSixHits()
 	{
+		Levels.Play(new Vector3(30, 1, 0)).isWudi = true;
+		AIbossYB touched = Spawn<AIbossYB>(BossYB(), 31.5f, 1);
+		Host.Run(1.7f);
+		Assert.True(touched == null);
+		Host.Run(5);
+		Assert.Equal(1, Application.loadedLevel);
+		Levels.Reset();
 		Levels.Play(new Vector3(30, 1, 0));
 		AIbossYB b = Spawn<AIbossYB>(BossYB(), 5, 1);
 		Levels.Block("qiang", new Vector3(2.5f, 1, 0), new Vector3(1, 2, 4), "qiang");
@@ -394,7 +401,9 @@ public class EnemyTests
 		soldier.GetComponent<XiaoBingAI>().moveSpeed = 0;
 		GameObject zone = Levels.Block("EnemyRespawn", new Vector3(10, 0.5f, 0), new Vector3(2, 2, 4), "Untagged", true);
 		zone.GetComponent<BoxCollider>().center = new Vector3(-5, 0.5f, 0);
-		zone.AddComponent<EnemyRespawn>().ObjectPrefab = new[] { soldier, Wuguifei() };
+		EnemyRespawn respawn = zone.AddComponent<EnemyRespawn>();
+		respawn.ObjectPrefab = new[] { soldier, Wuguifei() };
+		respawn.reloadtime = 2;
 		zone = Levels.Block("NetworkEnemyRespawn", new Vector3(-10, 0.5f, 0), new Vector3(2, 2, 4), "Untagged", true);
 		zone.GetComponent<BoxCollider>().center = new Vector3(5, 0.5f, 0);
 		NetworkEnemyRespawn net = zone.AddComponent<NetworkEnemyRespawn>();
@@ -420,5 +429,7 @@ public class EnemyTests
 		Assert.Equal(1, enter(-5));
 		kill();
 		Assert.Equal(0, enter(-5));
+		Assert.Equal(1, enter(5));
+		Assert.Equal(1, enter(5));
 	}
 }

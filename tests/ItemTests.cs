@@ -70,6 +70,10 @@ public class ItemTests
 		Assert.True(box8.collider.isTrigger);
 		Assert.Equal(5, Count("effect 0(Clone)"));
 		Assert.Equal(0, Count("effect 8(Clone)"));
+		Host.Run(1.5f);
+		Jump(p, 1.5f);
+		Jump(p, 1.5f);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
@@ -177,8 +181,11 @@ public class ItemTests
 		Assert.True(coin.active);
 		Host.Run(0.2f);
 		Assert.False(coin.active);
-		p.transform.position = kept.transform.position;
+		Assert.Same(coin, Spawn(11, 3, 1));
+		p.transform.position = coin.transform.position;
 		Until(() => p.jinbi == 2);
+		p.transform.position = kept.transform.position;
+		Until(() => p.jinbi == 3);
 		Host.Run(0.9f);
 		Assert.True(kept != null);
 		Host.Run(0.15f);
