@@ -135,6 +135,7 @@ public static class Levels
 			PlayerMovement move = p.AddComponent<PlayerMovement>();
 			move.player_graphic_pointer = graphic.transform;
 			PlayerJumping jumping = p.AddComponent<PlayerJumping>();
+			jumping.playerMovement = move;
 			jumping.JoyJump = jump;
 			jumping.AttackJoystick = attack;
 			jumping.mobile_jump = mobileJump;

@@ -33,6 +33,7 @@ public class GUIControl : MonoBehaviour
 			return;
 		scoreText.Text = ps.score.ToString();
 		jinbiText.Text = ps.jinbi.ToString();
+		PlayerNumShow();
 	}
 	public virtual void PlayerNumShow ()
 	{

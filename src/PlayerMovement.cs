@@ -25,6 +25,7 @@ public class PlayerMovement : MonoBehaviour
 	public Transform Remote;
 	private Joystickss joystick;
 	private Animation3D animation3D;
+	private PrivateStatus status;
 	private bool crouching;
 	public PlayerMovement()
 	{
@@ -41,8 +42,8 @@ public class PlayerMovement : MonoBehaviour
 	public virtual void Start ()
 	{
 		animation3D = (Animation3D)GetComponent(typeof(Animation3D));
-		if (use_mobile_input)
-			joystick = (Joystickss)FindObjectOfType(typeof(Joystickss));
+		status = (PrivateStatus)GetComponent(typeof(PrivateStatus));
+		joystick = (Joystickss)FindObjectOfType(typeof(Joystickss));
 	}
 	/// <summary>
 	/// The stick as (x, y, 0): the Horizontal/Vertical axes, or the on-screen stick on mobile.
@@ -73,12 +74,14 @@ public class PlayerMovement : MonoBehaviour
 		if (!player_can_move)
 			return;
 		last_velocity = rigidbody.velocity;
-		// PlayerJumping steers in the air by movex too.
-		Vector3 axis = return_real_axis();
+		// PlayerJumping steers in the air by movex too. A stun (isYun) takes no stick input.
+		Vector3 axis = status.isYun ? Vector3.zero : return_real_axis();
 		movex = axis.x;
 		if (current_mode != playerStates.Idle && current_mode != playerStates.Walking && current_mode != playerStates.Running && current_mode != playerStates.Stopping)
 		{
-			// Off the ground a crouch ends without its clip; the air modes play their own.
+			// Off the ground a crouch ends: the player stands up; the air modes play their own clips.
+			if (crouching)
+				play_animation("ZhanQi");
 			crouching = false;
 			if (current_mode == playerStates.Hit && rigidbody.velocity.y < 0)
 			{
@@ -132,11 +135,13 @@ public class PlayerMovement : MonoBehaviour
 			player_graphic_pointer.eulerAngles = rotation;
 		}
 		// Holding the stick down crouches (PrivateStatus enters a pipe while XiaDun plays); the
-		// mode's clip waits until the crouch ends.
+		// mode's clip waits until the crouch ends, which stands the player up (ZhanQi).
 		bool crouch = axis.y < -0.5f;
 		if (crouch && !crouching)
 			play_animation("XiaDun");
-		else if (!crouch && (crouching || current_mode != old_mode))
+		if (!crouch && crouching)
+			play_animation("ZhanQi");
+		if (!crouch && (crouching || current_mode != old_mode))
 			play_animation(mode_animation());
 		crouching = crouch;
 	}

@@ -231,6 +231,8 @@ public class LobbyTests
 		Assert.False(remote.GetComponent<PrivateStatus>().enabled);
 		Assert.Same(remote.GetComponent<PrivateStatus>(), host.GUIC.usePS);
 		Assert.True(remote.GetComponent<NetworkInterpolatedTransform>().enabled);
+		Host.Step(30);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]

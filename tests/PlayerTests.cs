@@ -45,6 +45,26 @@ public class PlayerTests
 		Host.SetAxis("Vertical", -1);
 		Host.Step();
 		Assert.True(Clips(s).IsPlaying("XiaDun"));
+		Host.SetAxis("Vertical", 0);
+		Host.Step();
+		Assert.False(Clips(s).IsPlaying("XiaDun"));
+		Assert.True(Clips(s).IsPlaying("ZhanQi"));
+		// The on-screen stick: the finger's offset from where it went down, over the range.
+		m.use_mobile_input = true;
+		Joystickss stick = GameObject.Find("stick").GetComponent<Joystickss>();
+		Host.Click(stick.gameObject);
+		Host.Step();
+		Host.SetMouse(new Vector3(stick.range, 0, 0));
+		Host.Run(1.3f);
+		Assert.Equal(11f, s.rigidbody.velocity.x);
+		Host.SetMouse(new Vector3(stick.range * 0.4f, 0, 0));
+		Host.Step();
+		Assert.Equal(playerStates.Walking, m.current_mode);
+		Host.SetMouse(new Vector3(-stick.range, 0, 0));
+		Assert.True(Until(() => s.rigidbody.velocity.x < 0));
+		Host.Release(stick.gameObject);
+		Assert.True(Until(() => m.current_mode == playerStates.Idle));
+		Assert.Equal(0f, s.rigidbody.velocity.x);
 	}
 
 	[Fact]

@@ -80,10 +80,12 @@ public class StatusTests
 	public void CoinsAndScoreShowInTheHudAsFloatingTextAndPersist()
 	{
 		PlayerPrefs.SetInt("jinbi", 95);
+		PlayerPrefs.SetInt("PlayerNum", 2);
 		PrivateStatus p = Levels.Play(Spot);
+		Assert.Equal("0 95 2", p.GUIC.scoreText.Text + " " + p.GUIC.jinbiText.Text + " " + p.GUIC.playerNumText.Text);
 		p.gameObject.SendMessage("dajinbi");
 		Assert.Equal(5, p.jinbi);
-		Assert.Equal("1", p.GUIC.playerNumText.Text);
+		Assert.Equal("3", p.GUIC.playerNumText.Text);
 		Assert.Equal("1000", p.GUIC.scoreText.Text);
 		Assert.Contains("1000", Floating());
 		Assert.Contains(p.jiarenAudio, p.audio.played);
@@ -96,7 +98,7 @@ public class StatusTests
 		Assert.Equal("10", p.GUIC.jinbiText.Text);
 		Assert.Equal(10, PlayerPrefs.GetInt("jinbi"));
 		Assert.Equal(1100, PlayerPrefs.GetInt("score"));
-		Assert.Equal(1, PlayerPrefs.GetInt("PlayerNum"));
+		Assert.Equal(3, PlayerPrefs.GetInt("PlayerNum"));
 	}
 
 	[Fact]
@@ -160,10 +162,13 @@ public class StatusTests
 		p.gameObject.SendMessage("yun");
 		Assert.True(p.effectObj[2].active);
 		Assert.True(p.Playerdonghua.animation.IsPlaying("yun"));
+		Host.SetAxis("Horizontal", 1);
 		Host.Run(2.9f);
 		Assert.True(p.isYun);
+		Assert.Equal(0f, p.rigidbody.velocity.x);
 		Host.Run(0.2f);
 		Assert.False(p.isYun);
+		Assert.True(p.rigidbody.velocity.x > 0);
 		Assert.False(p.effectObj[2].active);
 		Host.Click(GameObject.Find("JoyJump"));
 		Host.Step(3);
@@ -247,8 +252,16 @@ public class StatusTests
 			Levels.Spawner(Spot, Levels.PlayerPrefab());
 			Levels.Block("mark", Spot, Vector3.one, "Untagged", true).AddComponent<canPoint2Cube>();
 		});
-		PrivateStatus p = PlayIn(3, () => Levels.Block("pipe", Spot, Vector3.one, "xiashuiguan", true));
+		PrivateStatus p = PlayIn(3, () => Levels.Block("pipe", new Vector3(3, 1, 0), Vector3.one, "xiashuiguan", true));
 		p.GUIC.xiashuiguanID = 7;
+		// A crouch that ended on plain ground doesn't take the pipe.
+		Host.SetAxis("Vertical", -1);
+		Host.Step(3);
+		Host.SetAxis("Vertical", 0);
+		Host.Step();
+		p.transform.position = new Vector3(3, 1, 0);
+		Host.Step(3);
+		Assert.Empty(p.audio.played);
 		Host.SetAxis("Vertical", -1);
 		Host.Step(3);
 		Assert.Contains(p.xiashuiAudio, p.audio.played);

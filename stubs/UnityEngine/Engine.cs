@@ -28,6 +28,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<int, KeyValuePair<string, Action>> levels = new Dictionary<int, KeyValuePair<string, Action>>();
 		internal static int pendingLevel = -1;
 		internal static readonly List<KeyValuePair<GameObject, string>> clicks = new List<KeyValuePair<GameObject, string>>();
+		internal static GameObject pressed;
 
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
@@ -297,9 +298,15 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Input.BeginFrame();
+			GameObject held = pressed;
 			foreach (KeyValuePair<GameObject, string> click in clicks.ToArray())
+			{
 				if (click.Key && click.Key.activeSelf) Send(click.Key, click.Value, new object[0], false);
+				pressed = click.Value == "OnMouseDown" ? click.Key : (click.Key == pressed ? null : pressed);
+			}
 			clicks.Clear();
+			// The pressed object gets OnMouseDrag each frame after its OnMouseDown until its release.
+			if (held && held == pressed && held.activeSelf) Send(held, "OnMouseDrag", new object[0], false);
 			// Scripts made during this frame start on the next one, so one list serves every pass.
 			IEnumerable<MonoBehaviour> scripts = Scripts();
 			foreach (MonoBehaviour s in scripts)
@@ -473,6 +480,7 @@ namespace UnityEngine
 			Engine.levels.Clear();
 			Engine.pendingLevel = -1;
 			Engine.clicks.Clear();
+			Engine.pressed = null;
 			Physics.Clear();
 			Time.Reset();
 			Input.Reset();
@@ -544,6 +552,8 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down) { Input.Set("key:" + key, down); }
 		public static void SetButton(string name, bool down) { Input.Set(name, down); }
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
+		/// <summary>Where the finger or mouse is on the screen, in pixels.</summary>
+		public static void SetMouse(Vector3 position) { Input.mousePosition = position; }
 
 		/// <summary>A finger or mouse press on the object (OnMouseDown) at the start of the next frame.</summary>
 		public static void Click(GameObject target) { Engine.clicks.Add(new KeyValuePair<GameObject, string>(target, "OnMouseDown")); }

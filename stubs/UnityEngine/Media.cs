@@ -190,13 +190,14 @@ namespace UnityEngine
 		internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1; frameCount = 0; }
 	}
 
-	/// <summary>Keys, buttons and axes as the host sets them; a change shows as Down or Up for one frame.</summary>
+	/// <summary>Keys, buttons, axes and the finger's screen position as the host sets them; a change shows as Down or Up for one frame.</summary>
 	public static class Input
 	{
 		static readonly Dictionary<string, bool> held = new Dictionary<string, bool>();
 		static readonly Dictionary<string, int> changed = new Dictionary<string, int>();
 		static readonly Dictionary<string, bool> pending = new Dictionary<string, bool>();
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		public static Vector3 mousePosition { get; internal set; }
 
 		internal static void Set(string name, bool down) { pending[name] = down; }
 		internal static void BeginFrame()
@@ -210,7 +211,7 @@ namespace UnityEngine
 			}
 			pending.Clear();
 		}
-		internal static void Reset() { held.Clear(); changed.Clear(); pending.Clear(); axes.Clear(); }
+		internal static void Reset() { held.Clear(); changed.Clear(); pending.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
 
 		static bool Held(string name) { bool v; return held.TryGetValue(name, out v) && v; }
 		static bool Changed(string name) { int f; return changed.TryGetValue(name, out f) && f == Time.frameCount; }
