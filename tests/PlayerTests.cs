@@ -65,6 +65,14 @@ public class PlayerTests
 		Host.Release(stick.gameObject);
 		Assert.True(Until(() => m.current_mode == playerStates.Idle));
 		Assert.Equal(0f, s.rigidbody.velocity.x);
+		// Leaving the ground while crouching stands the player up too.
+		m.use_mobile_input = false;
+		Host.SetAxis("Vertical", -1);
+		Host.Step();
+		Host.Click(s.Pjump.JoyJump.gameObject);
+		Host.Step(2);
+		Assert.Equal(playerStates.Jumping, m.current_mode);
+		Assert.False(Clips(s).IsPlaying("XiaDun"));
 	}
 
 	[Fact]
