@@ -24,10 +24,10 @@ public class AIboss : MonoBehaviour{
 	public float ptime;
 	
 	/// <summary>
-	/// Multiplier on moveSpeed*Direction for horizontal speed. Values are truncated ints, so
-	/// (int)0.7f gives 0 and the stomp jump in state 6 gets no horizontal drift.
+	/// Multiplier on moveSpeed*Direction for horizontal speed; the stomp jump in state 6 drifts at
+	/// 0.7.
 	/// </summary>
-	public int Ms=0;
+	public float Ms=0;
 	
 	public PrivateStatus PS;
 	
@@ -75,7 +75,9 @@ public class AIboss : MonoBehaviour{
 		// Assumes an EffectGamepool exists in the scene. yunHit and netDie dereference it without
 		// a null check.
 		effectPool=(EffectGamepool)FindObjectOfType(typeof(EffectGamepool));
-		Aid=0;
+		// A patrol enemy keeps the state it was given.
+		if(guaiId==0)
+			Aid=0;
 		hp=5;
 	
 		
@@ -169,7 +171,8 @@ public class AIboss : MonoBehaviour{
 					Ms=0;
 					audio.loop=false;
 					//RPC 发射3个火球
-					networkView.RPC("fahuoqiu",RPCMode.All,"");
+					if(Network.isServer)
+						networkView.RPC("fahuoqiu",RPCMode.All,"");
 					playAni("HuoQiu");
 				}
 				if(Aid==5){
@@ -181,7 +184,7 @@ public class AIboss : MonoBehaviour{
 				}
 				if(Aid==6){
 					ptime=Time.time+1.5f;
-					Ms=(int)dunMS;
+					Ms=dunMS;
 					Direction=-1;
 					int iup=14;
 					Vector3 mmm=rigidbody.velocity;
@@ -208,7 +211,8 @@ public class AIboss : MonoBehaviour{
 					audio.loop=false;
 					playAni("dun1");
 					//RPC 制造暈特效
-					networkView.RPC("yunHit",RPCMode.All);
+					if(Network.isServer)
+						networkView.RPC("yunHit",RPCMode.All);
 					
 				}
 			}
@@ -338,12 +342,12 @@ public class AIboss : MonoBehaviour{
 				if(collisionInfo.gameObject.tag=="Player"&&!die){
 					PS=(PrivateStatus)collisionInfo.gameObject.GetComponent(typeof(PrivateStatus));
 					// A player who is not isWudi gets hit. An isWudi player instead scores myScore
-					// and damages the boss, with die set before BeHit runs.
+					// and kills the boss: hp is 0 when BeHit runs.
 					if(!PS.isWudi){
 						//炸死玩家后  播放动画  跟BOSS 拉开距离
 						collisionInfo.gameObject.SendMessage("beHit",transform.position.x,SendMessageOptions.RequireReceiver);
 					}else{
-						die=true;
+						hp=0;
 						collisionInfo.gameObject.SendMessage("addScore",myScore,SendMessageOptions.RequireReceiver);
 						
 						//BOSS 被碰 运行烟花等特效
@@ -381,7 +385,7 @@ public class AIboss : MonoBehaviour{
 				// death.
 				if(!die&&hp>0){
 					hp--;
-				}else{
+				}else if(!die){
 					//只要die一次就不执行死亡方式  反复处理
 					die=true;
 					//boss网络同步
@@ -398,7 +402,7 @@ public class AIboss : MonoBehaviour{
 				ctime=Time.time+0.5f;
 				if(!die&&hp>0){
 					hp--;
-				}else{
+				}else if(!die){
 					die=true;
 					networkView.RPC("netDie",RPCMode.All,"die");
 				}
@@ -446,13 +450,9 @@ public class AIboss : MonoBehaviour{
 	[RPC]
 	public virtual void xuanzhuan(int i){
 		
-		// Only the server's copy rotates. Clients rely on other synchronisation to see the turn.
-		if(Network.isServer){
-			
-			Vector3 angles=donghua.eulerAngles;
-			angles.y=i;
-			donghua.eulerAngles=angles;
-			
-		}
+		// Every peer that receives the RPC turns its copy.
+		Vector3 angles=donghua.eulerAngles;
+		angles.y=i;
+		donghua.eulerAngles=angles;
 	}
 }

@@ -261,11 +261,8 @@ public class AIbossYB : MonoBehaviour{
 	[RPC]
 	public virtual void xuanzhuan(int i){
 		
-		if(Network.isServer){
-			Vector3 angles=ani.eulerAngles;
-			angles.y=i;
-			ani.eulerAngles=angles;
-			
-		}
+		Vector3 angles=ani.eulerAngles;
+		angles.y=i;
+		ani.eulerAngles=angles;
 	}
 }

@@ -297,12 +297,8 @@ public class AIlongguai : MonoBehaviour {
 	[RPC]
 	public void xuanzhuan(int i){
 		
-		//主机判断
-		if(Network.isServer){
-			//转向
-			
-			donghua.eulerAngles = new Vector3(donghua.eulerAngles.x, i, donghua.eulerAngles.z );
-		}
+		//转向
+		donghua.eulerAngles = new Vector3(donghua.eulerAngles.x, i, donghua.eulerAngles.z );
 	}
 	
 	public void Main () {}

@@ -53,7 +53,7 @@ public class AIshirenhua : MonoBehaviour {
 				networkView.RPC("fazidan", RPCMode.All);
 				//播放动画
 				par.animation.CrossFade("attack",0.3f);
-				par.SendMessage("MonsterNetSyncAnimation",SendMessageOptions.DontRequireReceiver);
+				par.SendMessage("MonsterNetSyncAnimation","attack",SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		
@@ -133,11 +133,9 @@ public class AIshirenhua : MonoBehaviour {
 	//转身
 	[RPC]
 	public void xuanzhuan(int i){
-		if(Network.isServer){
-			//转向
-			zhuanY = i;
-			par.eulerAngles = new Vector3(par.eulerAngles.x, i, par.eulerAngles.z );
-		}
+		//转向
+		zhuanY = i;
+		par.eulerAngles = new Vector3(par.eulerAngles.x, i, par.eulerAngles.z );
 	}
 	
 	

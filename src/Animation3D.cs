@@ -157,9 +157,9 @@ public class Animation3D : MonoBehaviour
 
 	public virtual void myPlayAudio(AudioClip audi)
 	{
-		// A looping clip that is already current is not restarted, so repeated Walk calls don't
-		// stutter.
-		if (MenuUIControl.isSound && !(myAudio == audi && audio.loop))
+		// A looping clip that is already current and still playing is not restarted, so repeated
+		// Walk calls don't stutter.
+		if (MenuUIControl.isSound && !(myAudio == audi && audio.loop && audio.isPlaying))
 		{
 			myAudio = audi;
 			audio.clip = myAudio;

@@ -18,14 +18,13 @@ public class DIanjiTexiao : MonoBehaviour {
 	
 	void Start () {
 		efPool=FindObjectOfType(typeof(EffectFontPool)) as EffectFontPool;
-		StartCoroutine(ShowFB());
 		
 	}
 	
 	
 	void OnEnable()
 	{
-		// Runs again each time the pool reuses this object.
+		// Runs when the object is made and again each time the pool reuses it.
 		StartCoroutine(ShowFB());
 	}
 	

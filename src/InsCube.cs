@@ -25,17 +25,18 @@ public class InsCube : MonoBehaviour
 		if (!isIns && other.tag == "Player" && Network.isServer)
 		{
 			cubeObj = ((GameObject)(Network.Instantiate(cubePre, transform.position, transform.rotation, 0)));
-			networkView.RPC("ins", UnityEngine.RPCMode.AllBuffered, new object[0]);
+			networkView.RPC("ins", UnityEngine.RPCMode.AllBuffered, cubeObj.networkView.viewID);
 		}
 	}
 	[RPC]
-	public virtual void ins()
+	public virtual void ins(NetworkViewID cubeID)
 	{
-		// Hands the spawned cube this object's animation target and target object, then parents it
-		// here.
+		// Hands the spawned cube this object's animation targets and target object, then parents it
+		// here. The cube is found by its network view, as only the server holds cubeObj.
+		cubeObj = NetworkView.Find(cubeID).gameObject;
 		bpz = ((BoxPengzhuang)(cubeObj.GetComponent(typeof(BoxPengzhuang))));
 		bpz.AniTrans = AniTrans;
-		bpz.aniTrans = AniTrans;
+		bpz.aniTrans = aniTrans;
 		bpz.TargetObject = rr;
 		bpz.transform.parent = transform;
 		isIns = true;

@@ -103,6 +103,8 @@ public class LanControl : MonoBehaviour
 		print("yun xing");
 		statusText.Text = string.Empty;
 		HostYes.SetActiveRecursively(false);
+		// A pick from the old list doesn't carry over to the new hosts.
+		selectedIndex = 0;
 		ConnectController.StartLan();
 		// Old host entries are cleared before the array is handed to shuaxin.
 		if (NNwork != null)
@@ -120,8 +122,8 @@ public class LanControl : MonoBehaviour
 		{
 			print(NNwork.Length);
 			// A list is built only when hosts exist and there are fewer of them than UseLists
-			// slots. For example, 5 slots allow at most 4 hosts. Otherwise the previous list
-			// stays.
+			// slots. For example, 5 slots allow at most 4 hosts. Otherwise the previous list goes,
+			// as its items index the old hosts.
 			if (NNwork != null && NNwork.Length != 0 && NNwork.Length < UseLists.Length)
 			{
 				buttonObj = new GameObject[NNwork.Length];
@@ -201,6 +203,11 @@ public class LanControl : MonoBehaviour
 						UISL.prefabItems[p].itemText = NNwork[p].gameName;
 					}
 				}
+			}
+			else if (ListObj != null)
+			{
+				UnityEngine.Object.Destroy(ListObj);
+				ListObj = null;
 			}
 		}
 	}

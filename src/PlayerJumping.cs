@@ -361,7 +361,6 @@ public class PlayerJumping : MonoBehaviour
 						{
 							jumped = 2;
 						}
-						playerMovement.current_mode = playerStates.Jumping;
 						if (jumped == 1)
 						{
 							if (PrivateStatusRef.isWudi)
@@ -388,6 +387,7 @@ public class PlayerJumping : MonoBehaviour
 							rigidbody.velocity = stopVelocity;
 							playerMovement.current_speed = 0;
 						}
+						playerMovement.current_mode = playerStates.Jumping;
 					}
 				}
 			}

@@ -5,6 +5,7 @@ using UnityEngine;
 public class PlayerKeyboardMover : MonoBehaviour
 {
 	public int MoveSpeed;
+	private bool jump;
 	
 	public PlayerKeyboardMover()
 	{
@@ -15,6 +16,9 @@ public class PlayerKeyboardMover : MonoBehaviour
 	/// </summary>
 	public virtual void Update ()
 	{
+		// A press lasts one rendered frame, which may have no physics step, so it is kept for the next one.
+		if (Input.GetButtonDown("Jump"))
+			jump = true;
 		if (Input.GetKey(KeyCode.D))
 		{
 			print("Moving D");
@@ -29,7 +33,10 @@ public class PlayerKeyboardMover : MonoBehaviour
 	}
 	public virtual void FixedUpdate ()
 	{
-		if (Input.GetButtonDown("Jump"))
+		if (jump)
+		{
+			jump = false;
 			rigidbody.velocity = new Vector3((float)0, (float)11, (float)0);
+		}
 	}
 }

@@ -239,9 +239,9 @@ public class PrivateStatus : MonoBehaviour
     [RPC]
     public void netlan()
     {
-        // Extra life granted by the item; the count is persisted so it survives scene reloads.
+        // Extra life granted by the item; the owner persists the count so it survives scene reloads.
         playerNum++;
-        PlayerPrefs.SetInt("PlayerNum", playerNum);
+        if (networkView.isMine) PlayerPrefs.SetInt("PlayerNum", playerNum);
         GUIC.PlayerNumShow();
         if (MenuUIControl.isSound) audio.PlayOneShot(jiarenAudio);
         suofang(1);
@@ -408,7 +408,12 @@ public class PrivateStatus : MonoBehaviour
         yield return new WaitForSeconds(30);
         networkView.RPC("SmyEffect", RPCMode.All, 3, false);
         Pmove.max_walking_speed = 5;
-        Pmove.max_running_speed = 10;
+        Pmove.max_running_speed = 11;
+        Pmove.gain_move_speed = 9;
+        Pmove.lose_move_speed = 14;
+        Pmove.stopping_lose_move_speed = 17;
+        Pjump.jump_strength = 12.8f;
+        Pjump.air_control = 11;
         isWudi = false;
         addScore(600);
     }
@@ -772,7 +777,7 @@ public class PrivateStatus : MonoBehaviour
         {
             collider.isTrigger = true;
             xiashui = true;
-            audio.PlayOneShot(xiashuiAudio);
+            if (MenuUIControl.isSound) audio.PlayOneShot(xiashuiAudio);
             StartCoroutine(goShuiGuan());
             print("xia qu");
         }

@@ -17,8 +17,10 @@ public class ThirdPersonNetworkInit : MonoBehaviour
 	public GameObject HostPlayer;
 	public virtual void Start()
 	{
-		// Static, so it is shared by every instance; the last write wins.
-		isLocalPlayer = false;
+		// Static, so it is shared by every instance: only the owning copy sets it, and a remote copy
+		// that starts later leaves it.
+		if (networkView.isMine)
+			isLocalPlayer = true;
 	}
 
 	public virtual void OnNetworkInstantiate(NetworkMessageInfo msg)
@@ -38,7 +40,9 @@ public class ThirdPersonNetworkInit : MonoBehaviour
 		}
 		else
 		{
-			// The host is found by the default clone name; renaming that prefab breaks this link.
+			// The host is found by the default clone name; renaming that prefab breaks this link. This
+			// copy is renamed first, so the search can't find itself.
+			name = RuntimeServices.op_Addition(name, "Remote");
 			HostPlayer = GameObject.Find("Player(Clone)");
 			if (HostPlayer != null)
 			{
@@ -50,7 +54,6 @@ public class ThirdPersonNetworkInit : MonoBehaviour
 			}
 			effects.SetActiveRecursively(false);
 			fazhen.SetActiveRecursively(false);
-			name = RuntimeServices.op_Addition(name, "Remote");
 			// A remote copy must only mirror network state, so local input, camera and gameplay
 			// scripts are removed or disabled.
 			Destroy(joystick);

@@ -154,11 +154,10 @@ public class XiaoBingAI : MonoBehaviour
 	{
 		if (other.tag == "dangban")
 		{
-			// Only the server sends RotateFacing here.
+			// Only the server sends RotateFacing here. The turn keeps the speed's size.
 			Direction *= -1;
-			if (Direction == 1)
+			if (Direction > 0)
 			{
-				Direction = 1;
 				if (Network.isServer)
 					if (guaiId == 0)
 						networkView.RPC("RotateFacing", RPCMode.All, 180);
@@ -167,7 +166,6 @@ public class XiaoBingAI : MonoBehaviour
 			}
 			else
 			{
-				Direction = -1;
 				if (Network.isServer)
 					if (guaiId == 0)
 						networkView.RPC("RotateFacing", RPCMode.All, 0);
@@ -198,7 +196,7 @@ public class XiaoBingAI : MonoBehaviour
 				// enemy's x changes nothing.
 				if (!(transform.position.x - contacts[index].point.x >= 0))
 				{
-					Direction = 1;
+					Direction = Mathf.Abs(Direction);
 					if (Network.isServer)
 						if (guaiId == 0)
 							networkView.RPC("RotateFacing", RPCMode.All, (object)180);
@@ -207,7 +205,7 @@ public class XiaoBingAI : MonoBehaviour
 				}
 				if (!(transform.position.x - contacts[index].point.x <= 0))
 				{
-					Direction = -1;
+					Direction = -Mathf.Abs(Direction);
 					if (Network.isServer)
 						if (guaiId == 0)
 							networkView.RPC("RotateFacing", RPCMode.All, (object)0);
@@ -282,12 +280,9 @@ public class XiaoBingAI : MonoBehaviour
 	[RPC]
 	public virtual void RotateFacing ( int angle  )
 	{
-		if (Network.isServer)
-		{
-			zhuanY = angle;
-			Vector3 rotation = donghua.eulerAngles;
-			rotation.y = angle;
-			donghua.eulerAngles = rotation;
-		}
+		zhuanY = angle;
+		Vector3 rotation = donghua.eulerAngles;
+		rotation.y = angle;
+		donghua.eulerAngles = rotation;
 	}
 }

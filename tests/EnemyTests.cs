@@ -129,7 +129,7 @@ public class EnemyTests
 		return ((GameObject)Network.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity, 0)).GetComponent<T>();
 	}
 
-	/// <summary>The wall branch sets Direction 1 for a contact on its right, so the soldier walks with a negative moveSpeed.</summary>
+	/// <summary>The wall branch makes Direction positive for a contact on its right, so the soldier walks with a negative moveSpeed.</summary>
 	static GameObject Soldier()
 	{
 		GameObject s = Levels.SoldierPrefab();
@@ -156,9 +156,9 @@ public class EnemyTests
 		// Low, as the stomp zone on top would meet it too and turn the soldier back.
 		Levels.Block("dangban", new Vector3(x + 2, 0.4f, 0), new Vector3(1, 0.8f, 4), "dangban", true);
 		Host.Step();
-		Assert.Equal(100, s.rigidbody.velocity.x, 3);
-		Host.Step();
-		Assert.Equal(-100, s.rigidbody.velocity.x, 3);
+		Assert.Equal(4, s.rigidbody.velocity.x, 3);
+		Host.Run(0.3f);
+		Assert.Equal(-4, s.rigidbody.velocity.x, 3);
 		Assert.Equal(180, s.donghua.eulerAngles.y, 3);
 	}
 

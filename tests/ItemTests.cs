@@ -80,17 +80,34 @@ public class ItemTests
 	public void InsCubeSpawnsOneBoxAndHandsItItsTargets()
 	{
 		PrivateStatus p = Levels.Play(new Vector3(-5, 1, 0));
-		InsCube ins = Levels.Block("InsCube", new Vector3(0, 4, 0), new Vector3(2, 6, 2), "Untagged", true).AddComponent<InsCube>();
-		ins.gameObject.AddComponent<NetworkView>();
-		ins.cubePre = Host.Prefab(() => Box(Vector3.zero, 0).gameObject);
-		ins.AniTrans = Levels.Child(ins.gameObject, "ani", Vector3.zero).transform;
-		ins.rr = Levels.Child(ins.gameObject, "rr", Vector3.zero);
+		InsCube ins = Ins();
 		for (int i = 0; i < 4; i++, Host.Step(3))
 			p.transform.position = new Vector3(i % 2 * 5 - 5, 1, 0);
 		Assert.Equal(1, Count("box(Clone)"));
 		Assert.Same(ins.transform, ins.bpz.transform.parent);
-		Assert.Same(ins.AniTrans, ins.bpz.aniTrans);
+		Assert.Same(ins.AniTrans, ins.bpz.AniTrans);
+		Assert.Same(ins.aniTrans, ins.bpz.aniTrans);
 		Assert.Same(ins.rr, ins.bpz.TargetObject);
+
+		// A client gets the server's cube, then the buffered ins naming it.
+		Levels.Reset();
+		Network.Connect(Host.AddHost("PlatformerLan", "water", ""), "");
+		ins = Ins();
+		GameObject cube = (GameObject)Host.Remote(ins.cubePre, ins.transform.position, Quaternion.identity, new NetworkPlayer(0));
+		ins.SendMessage("ins", cube.networkView.viewID);
+		Assert.Same(ins.transform, cube.transform.parent);
+		Assert.Same(ins.rr, cube.GetComponent<BoxPengzhuang>().TargetObject);
+	}
+
+	static InsCube Ins()
+	{
+		InsCube ins = Levels.Block("InsCube", new Vector3(0, 4, 0), new Vector3(2, 6, 2), "Untagged", true).AddComponent<InsCube>();
+		ins.gameObject.AddComponent<NetworkView>();
+		ins.cubePre = Host.Prefab(() => Box(Vector3.zero, 0).gameObject);
+		ins.AniTrans = Levels.Child(ins.gameObject, "ani", Vector3.zero).transform;
+		ins.aniTrans = Levels.Child(ins.gameObject, "box ani", Vector3.zero).transform;
+		ins.rr = Levels.Child(ins.gameObject, "rr", Vector3.zero);
+		return ins;
 	}
 
 	// An item (itemControl, effect entry 10) or a coin (itemControlJinBi, entry 11) paying xiaojinbi.

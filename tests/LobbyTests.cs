@@ -90,10 +90,13 @@ public class LobbyTests
 		Assert.Single(Object.FindObjectsOfType(typeof(NetWorkSelectObj)));
 
 		for (int i = 0; i < 3; i++) Host.AddHost(Lan, "water " + i, "");
-		GameObject old = lc.ListObj;
+		lc.jiaru(1);
 		lc.GetRefresh();
 		Host.Step();
-		Assert.Same(old, lc.ListObj);
+		Assert.True(lc.ListObj == null && item == null);
+		Assert.Equal(0, lc.selectedIndex);
+		lc.GoJoin();
+		Assert.Equal("", lc.statusText.Text);
 	}
 
 	[Fact]

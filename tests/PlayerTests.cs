@@ -278,7 +278,7 @@ public class KeyboardAndTiltTests
 		Host.Run(1);
 		Assert.InRange(go.transform.position.x, x - 0.1f, x + 0.1f);
 		Host.SetButton("Jump", true);
-		Host.Step();
+		Host.Step(2);
 		Assert.Equal(new Vector3(0, 11, 0), go.rigidbody.velocity);
 	}
 

@@ -66,6 +66,15 @@ namespace UnityEngine
 				Debug.LogError("RPC call failed because the function '" + name + "' does not exist in any script attached to'" + gameObject.name + "'");
 		}
 
+		/// <summary>The network view with that id on this peer, or null.</summary>
+		public static NetworkView Find(NetworkViewID viewID)
+		{
+			foreach (GameObject go in Engine.objects)
+				foreach (Component c in go.GetComponents(typeof(NetworkView)))
+					if (((NetworkView)c).viewID.id == viewID.id) return (NetworkView)c;
+			return null;
+		}
+
 		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
 		{
 			NetworkView v = (NetworkView)source;
