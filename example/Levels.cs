@@ -24,6 +24,7 @@ public static class Levels
 		GUIControl.bossDie = false;
 		SpawnPrefab1.point2 = false;
 		PlayerAttack.isbinghua = false;
+		ThirdPersonNetworkInit.isLocalPlayer = false;
 		helpGUI.canHelp = false;
 		helpGUI.xianshi = false;
 		audios.myCanPlay = true;

@@ -218,6 +218,9 @@ public class EnemyTests
 	{
 		PrivateStatus ps = Levels.Play(new Vector3(-15, 1, 0));
 		AIboss b = Spawn<AIboss>(Boss(), 10, 1);
+		GameObject patrolPrefab = Boss();
+		patrolPrefab.GetComponent<AIboss>().guaiId = patrolPrefab.GetComponent<AIboss>().Aid = 1;
+		AIboss patrol = Spawn<AIboss>(patrolPrefab, 30, 1);
 		List<int> states = new List<int>();
 		float thrown = 0, fired = 0, slam = 0, stunned = 0;
 		Transform z = null;
@@ -239,6 +242,8 @@ public class EnemyTests
 			if (ps.isYun && stunned == 0) stunned = Time.time;
 		}
 		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 4, 5 }, states);
+		Assert.Equal(1, patrol.Aid);
+		Assert.Equal(-2, patrol.rigidbody.velocity.x, 3);
 		Assert.Equal(1, fired - thrown, 1);
 		Assert.Equal(1.7, stunned - slam, 1);
 	}
@@ -295,6 +300,22 @@ public class EnemyTests
 		Assert.True(PrivateStatus.BossYibianDie);
 		Host.Run(1.6f);
 		Assert.True(b == null);
+	}
+
+	[Fact]
+	public void OnAClientMonstersTurnAndTheBossSendsNoAttack()
+	{
+		Network.Connect(Host.AddHost("PlatformerLan", "water", ""), "");
+		Levels.Play(new Vector3(5, 1, 0));
+		XiaoBingAI s = Spawn<XiaoBingAI>(Soldier(), 0, 0.5f);
+		AIshirenhua h = Spawn<AIshirenhua>(Shirenhua(), -5, 0.5f);
+		AIboss b = Spawn<AIboss>(Boss(), 30, 1);
+		Host.Step();
+		s.SendMessage("RotateFacing", 180);
+		Assert.Equal(180, s.donghua.eulerAngles.y, 3);
+		Assert.Equal(180, h.par.eulerAngles.y, 3);
+		Host.Run(7);
+		Assert.Null(b.zidan);
 	}
 
 	[Fact]

@@ -189,6 +189,7 @@ public class LobbyTests
 		GUIControl gui = null;
 		Host.Build(() => { gui = Levels.Scene(); Levels.Spawner(new Vector3(9, 1, 0), prefab); });
 		PrivateStatus server = ((Transform)Host.Remote(prefab.transform, new Vector3(4, 3, 0), Quaternion.identity, new NetworkPlayer(0))).GetComponent<PrivateStatus>();
+		Assert.Null(server.Pmove.Remote);
 		gui.usePS = null;
 		Host.Step();
 		Transform mine = server.Pmove.Remote;
@@ -226,6 +227,7 @@ public class LobbyTests
 		Transform prefab = ((SpawnPrefab1)Object.FindObjectOfType(typeof(SpawnPrefab1))).playerPrefab1;
 		Transform remote = (Transform)Host.Remote(prefab, new Vector3(2, 1, 0), Quaternion.identity, new NetworkPlayer(1));
 		Host.Step();
+		Assert.True(ThirdPersonNetworkInit.isLocalPlayer);
 		Assert.Equal("Player(Clone)Remote", remote.name);
 		Assert.Same(remote, host.Pmove.Remote);
 		Assert.True(remote.GetComponent<ThirdPersonNetworkInit>().joystick == null);

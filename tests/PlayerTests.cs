@@ -241,6 +241,10 @@ public class PlayerTests
 		Assert.False(clips.IsPlaying("Walk"));
 		Assert.True(s.audio.loop && s.audio.isPlaying);
 		Assert.Same(a3.audioWalk, s.audio.clip);
+		a3.play_animation("Idle");
+		s.audio.Stop();
+		a3.play_animation("Walk");
+		Assert.True(s.audio.isPlaying);
 		a3.play_animation("Fall1");
 		Assert.Equal(3, clips["Fall1"].layer);
 		Host.Run(1.5f);

@@ -352,13 +352,16 @@ public class StatusTests
 		Material m = d.dianji.renderer.material;
 		Host.Step(6);
 		Assert.True(m.color.a < 1.2f);
-		Assert.True(d.dianji.localScale.x > 0.17f);
+		float grown = d.dianji.localScale.x;
+		Assert.True(grown > 0.17f);
 		Host.Step(10);
 		Assert.False(d.gameObject.active);
 		font.StartCoroutine(font.SpawnEffect(1, p.transform, ""));
 		Assert.True(d.gameObject.active);
 		Assert.Equal(1.2f, m.color.a, 3);
 		Assert.Equal(0.17f, d.dianji.localScale.x, 3);
+		Host.Step(6);
+		Assert.Equal(grown, d.dianji.localScale.x, 4);
 	}
 
 	[Fact]
