@@ -99,7 +99,8 @@ public class AIlongguai : MonoBehaviour {
 						// line multiplies by Ms.
 						Ms = 0;
 						playAni("HuoQiu");
-						networkView.RPC("fahuoqiu", RPCMode.All, "");
+						if(Network.isServer)
+							networkView.RPC("fahuoqiu", RPCMode.All, "");
 						
 					}
 				}

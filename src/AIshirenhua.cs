@@ -50,7 +50,8 @@ public class AIshirenhua : MonoBehaviour {
 			// seconds.
 			if(Time.time>ptime){
 				ptime = Time.time+3;
-				networkView.RPC("fazidan", RPCMode.All);
+				if(Network.isServer)
+					networkView.RPC("fazidan", RPCMode.All);
 				//播放动画
 				par.animation.CrossFade("attack",0.3f);
 				par.SendMessage("MonsterNetSyncAnimation","attack",SendMessageOptions.DontRequireReceiver);
