@@ -303,19 +303,20 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void OnAClientMonstersTurnAndTheBossSendsNoAttack()
+	public void OnAClientMonstersTurnAndSendNoAttack()
 	{
 		Network.Connect(Host.AddHost("PlatformerLan", "water", ""), "");
 		Levels.Play(new Vector3(5, 1, 0));
 		XiaoBingAI s = Spawn<XiaoBingAI>(Soldier(), 0, 0.5f);
 		AIshirenhua h = Spawn<AIshirenhua>(Shirenhua(), -5, 0.5f);
 		AIboss b = Spawn<AIboss>(Boss(), 30, 1);
+		AIlongguai l = Spawn<AIlongguai>(Longguai(), -12, 0.5f);
 		Host.Step();
 		s.SendMessage("RotateFacing", 180);
 		Assert.Equal(180, s.donghua.eulerAngles.y, 3);
 		Assert.Equal(180, h.par.eulerAngles.y, 3);
-		Host.Run(7);
-		Assert.Null(b.zidan);
+		Host.Run(6.5f);
+		Assert.True(b.zidan == null && l.zidan == null && h.instantiatedProjectile == null);
 	}
 
 	[Fact]
