@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 27-36: the monsters, their stomp zone, projectiles and spawners.</summary>
+/// <summary>The monsters, their stomp zone, projectiles and spawners.</summary>
 public class EnemyTests
 {
 	public EnemyTests() { Levels.Reset(); }

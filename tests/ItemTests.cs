@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 37-41: boxes, items, coins, floors and moving parts.</summary>
+/// <summary>Boxes, items, coins, floors and moving parts.</summary>
 public class ItemTests
 {
 	public ItemTests() { Levels.Reset(); }

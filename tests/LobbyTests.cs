@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2-8: the LAN lobby and the network start of a level.</summary>
+/// <summary>The LAN lobby and the network start of a level.</summary>
 public class LobbyTests
 {
 	const string Lan = "PlatformerLan";

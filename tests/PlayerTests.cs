@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9-16: the spawned player's controls (PlayerMovement, PlayerJumping, Animation3D).</summary>
+/// <summary>The spawned player's controls (PlayerMovement, PlayerJumping, Animation3D).</summary>
 public class PlayerTests
 {
 	public PlayerTests() { Levels.Reset(); }
@@ -206,7 +206,7 @@ public class PlayerTests
 	{
 		PrivateStatus s = Levels.Play(new Vector3(2, 3, 0));
 		GameObject prefab = Levels.SoldierPrefab();
-		// Without its stomp zone (EnemyDamage, job 34) only the landing's own check meets it.
+		// Without its stomp zone (EnemyDamage) only the landing's own check meets it.
 		prefab.transform.Find("stomp zone").collider.enabled = false;
 		GameObject soldier = (GameObject)Network.Instantiate(prefab, new Vector3(2.3f, 0.5f, 0), Quaternion.identity, 0);
 		XiaoBingAI ai = soldier.GetComponent<XiaoBingAI>();
@@ -260,7 +260,7 @@ public class PlayerTests
 	}
 }
 
-/// <summary>Jobs 17 and 18: the test mover and the tilt, each on a plain object.</summary>
+/// <summary>The test mover and the tilt, each on a plain object.</summary>
 public class KeyboardAndTiltTests
 {
 	public KeyboardAndTiltTests() { Levels.Reset(); }

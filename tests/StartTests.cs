@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Job 1: BuildServer starts the session.</summary>
+/// <summary>BuildServer starts the session.</summary>
 public class StartTests
 {
 	public StartTests()

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 19-26 and 42: power-ups, coins, hit and death, stun, level exits, pipe, remote status, floating text.</summary>
+/// <summary>Power-ups, coins, hit and death, stun, level exits, pipe, remote status, floating text.</summary>
 public class StatusTests
 {
 	public StatusTests() { Levels.Reset(); }
