@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -30,8 +29,7 @@ public class ThirdPersonNetworkInit : MonoBehaviour
 		{
 			isLocalPlayer = true;
 			playerCamera.camera_pointer = Camera.main.transform;
-			NetworkInterpolatedTransform networkInterpolatedTransform = null;
-			networkInterpolatedTransform = (NetworkInterpolatedTransform)GetComponent("NetworkInterpolatedTransform");
+			NetworkInterpolatedTransform networkInterpolatedTransform = (NetworkInterpolatedTransform)GetComponent("NetworkInterpolatedTransform");
 			networkInterpolatedTransform.enabled = false;
 			if (FindObjectOfType(typeof(BuildServer)) != null)
 			{
@@ -42,7 +40,7 @@ public class ThirdPersonNetworkInit : MonoBehaviour
 		{
 			// The host is found by the default clone name; renaming that prefab breaks this link. This
 			// copy is renamed first, so the search can't find itself.
-			name = RuntimeServices.op_Addition(name, "Remote");
+			name += "Remote";
 			HostPlayer = GameObject.Find("Player(Clone)");
 			if (HostPlayer != null)
 			{
@@ -69,9 +67,8 @@ public class ThirdPersonNetworkInit : MonoBehaviour
 			// Called before disabling, so the status is sent once from this copy.
 			privateStatus.doSendMe();
 			privateStatus.enabled = false;
-			NetworkInterpolatedTransform networkInterpolatedTransform2 = null;
-			networkInterpolatedTransform2 = (NetworkInterpolatedTransform)GetComponent("NetworkInterpolatedTransform");
-			networkInterpolatedTransform2.enabled = true;
+			NetworkInterpolatedTransform networkInterpolatedTransform = (NetworkInterpolatedTransform)GetComponent("NetworkInterpolatedTransform");
+			networkInterpolatedTransform.enabled = true;
 		}
 	}
 }
