@@ -157,12 +157,11 @@ public class AIboss : MonoBehaviour{
 					ptime=Time.time+1.5f;
 					Ms=3;
 					Direction=1;
-					int iup=20;
 					// Only the y component is overwritten so the current horizontal velocity
 					// survives the jump impulse.
-					Vector3 mmm=rigidbody.velocity;
-					mmm.y=iup;
-					rigidbody.velocity=mmm;
+					Vector3 jumpVelocity=rigidbody.velocity;
+					jumpVelocity.y=20;
+					rigidbody.velocity=jumpVelocity;
 					audio.loop=false;
 					playAni("jump1");
 				}
@@ -178,7 +177,6 @@ public class AIboss : MonoBehaviour{
 				if(Aid==5){
 					ptime=Time.time+0.8f;
 					Ms=0;
-					AnimationState  state=donghua.animation["idle"];
 					audio.loop=false;
 					playAni("idle");
 				}
@@ -186,17 +184,15 @@ public class AIboss : MonoBehaviour{
 					ptime=Time.time+1.5f;
 					Ms=dunMS;
 					Direction=-1;
-					int iup=14;
-					Vector3 mmm=rigidbody.velocity;
-					mmm.y=iup;
-					rigidbody.velocity=mmm;
+					Vector3 jumpVelocity=rigidbody.velocity;
+					jumpVelocity.y=14;
+					rigidbody.velocity=jumpVelocity;
 					audio.loop=false;
 					playAni("jump1");
 				}
 				if(Aid==7){
 					ptime=Time.time+1.5f;
 					Ms=0;
-					AnimationState  state=donghua.animation["idle"];
 					audio.loop=false;
 					playAni("idle");
 				}
@@ -204,10 +200,9 @@ public class AIboss : MonoBehaviour{
 					ptime=Time.time+1.7f;
 					Ms=1;
 					Direction=-1;
-					int iup=16;
-					Vector3 mmm=rigidbody.velocity;
-					mmm.y=iup;
-					rigidbody.velocity=mmm;
+					Vector3 jumpVelocity=rigidbody.velocity;
+					jumpVelocity.y=16;
+					rigidbody.velocity=jumpVelocity;
 					audio.loop=false;
 					playAni("dun1");
 					//RPC 制造暈特效
@@ -223,34 +218,30 @@ public class AIboss : MonoBehaviour{
 				// playing. Without this it would slide during those clips.
 				if(!donghua.animation.IsPlaying("HuoQiu")&&!donghua.animation.IsPlaying("jump1")&&!donghua.animation.IsPlaying("dun1")){
 					//移动 
-					float dd=moveSpeed*Direction*Ms;
-					Vector3 vv=rigidbody.velocity;
-					vv.x=dd;
-					rigidbody.velocity=vv;
+					Vector3 moveVelocity=rigidbody.velocity;
+					moveVelocity.x=moveSpeed*Direction*Ms;
+					rigidbody.velocity=moveVelocity;
 				}
 				
 			}else{
 				if(!donghua.animation.IsPlaying("show")){
 					//移动 
-					float dd=moveSpeed*Direction*Ms;
-					Vector3 vv=rigidbody.velocity;
-					vv.x=dd;
-					rigidbody.velocity=vv;
+					Vector3 moveVelocity=rigidbody.velocity;
+					moveVelocity.x=moveSpeed*Direction*Ms;
+					rigidbody.velocity=moveVelocity;
 				}
 			}
 			 // Custom gravity: upward speed decays by 0.3 per frame, and any non-rising body is
 			 // forced to fall at exactly 6. Because of this, fall speed depends on frame rate and
 			 // never accelerates.
 			 if(rigidbody.velocity.y>0){
-				float qie=rigidbody.velocity.y-0.3f;
-				Vector3 tt=rigidbody.velocity;
-				tt.y=qie;
-				rigidbody.velocity=tt;
+				Vector3 riseVelocity=rigidbody.velocity;
+				riseVelocity.y=rigidbody.velocity.y-0.3f;
+				rigidbody.velocity=riseVelocity;
 			}else{
-				int ytt=-6;
-				Vector3 ltt=rigidbody.velocity;
-				ltt.y=ytt;
-				rigidbody.velocity=ltt;
+				Vector3 fallVelocity=rigidbody.velocity;
+				fallVelocity.y=-6;
+				rigidbody.velocity=fallVelocity;
 			}
 			
 		}

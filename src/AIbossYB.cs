@@ -114,15 +114,13 @@ public class AIbossYB : MonoBehaviour{
 			if(!ani.animation.IsPlaying("HuoQiu")){
 				// The sign of moveSpeed carries the direction, and a collision with qiang flips
 				// it.
-				float aa=moveSpeed;
-				Vector3 cs=rigidbody.velocity;
-				cs.x=aa;
-				rigidbody.velocity=cs;
+				Vector3 moveVelocity=rigidbody.velocity;
+				moveVelocity.x=moveSpeed;
+				rigidbody.velocity=moveVelocity;
 			}else{
-				int aa=0;
-				Vector3 cs=rigidbody.velocity;
-				cs.x=aa;
-				rigidbody.velocity=cs;
+				Vector3 stopVelocity=rigidbody.velocity;
+				stopVelocity.x=0;
+				rigidbody.velocity=stopVelocity;
 			}
 			//如果自己的玩家对象不为空，且玩家X方向大于自己的X方向
 			if(Player!=null){
@@ -143,10 +141,9 @@ public class AIbossYB : MonoBehaviour{
 		//死亡状态　MC站住
 		if(die){
 			if(rigidbody.velocity.x!=0){
-				int aa=0;
-				Vector3 cs=rigidbody.velocity;
-				cs.x=aa;
-				rigidbody.velocity=cs;
+				Vector3 stopVelocity=rigidbody.velocity;
+				stopVelocity.x=0;
+				rigidbody.velocity=stopVelocity;
 			}
 		}
 		

@@ -83,10 +83,9 @@ public class AIlongguai : MonoBehaviour {
 						
 						// This sets an upward speed of 11.5 units per second; the block below then
 						// trims it while rising.
-						float jump = 11.5f;
-						Vector3 velocity = rigidbody.velocity;
-						velocity.y = jump;
-						rigidbody.velocity = velocity;
+						Vector3 jumpVelocity = rigidbody.velocity;
+						jumpVelocity.y = 11.5f;
+						rigidbody.velocity = jumpVelocity;
 						playAni("jump1");
 						
 						
@@ -114,20 +113,18 @@ public class AIlongguai : MonoBehaviour {
 				if(!donghua.animation.IsPlaying("HuoQiu")){
 				// Direction starts at 0.04 and becomes 1 or -1 after the first turn, so early
 				// walking is much slower. With moveSpeed 5 it is 0.2 at first, then 5.
-				float velx = moveSpeed*Direction*Ms;
-				Vector3 velocity1 = rigidbody.velocity;
-				velocity1.x = velx;
-				rigidbody.velocity = velocity1;
+				Vector3 moveVelocity = rigidbody.velocity;
+				moveVelocity.x = moveSpeed*Direction*Ms;
+				rigidbody.velocity = moveVelocity;
 				}
 				
 				//上升时减速
 				if(rigidbody.velocity.y>0){
 					// The rise loses 1 unit per second each second on top of gravity, so the jump
 					// is shorter than physics alone would give.
-					float vely = rigidbody.velocity.y-1*Time.deltaTime;
-					Vector3 velocity2 = rigidbody.velocity;
-					velocity2.y = vely;
-					rigidbody.velocity = velocity2;
+					Vector3 riseVelocity = rigidbody.velocity;
+					riseVelocity.y = rigidbody.velocity.y-1*Time.deltaTime;
+					rigidbody.velocity = riseVelocity;
 				}
 		}
 	}

@@ -32,8 +32,8 @@ public class XiaoBingAI : MonoBehaviour
 	public virtual void Start ()
 	{
 		// Starting yaw. Type 1 returns to it after "show" ends, and RotateFacing overwrites it.
-		zhuanY = (int)(donghua.localEulerAngles.y);
-		effectPool = (EffectGamepool)(FindObjectOfType(typeof(EffectGamepool)));
+		zhuanY = (int)donghua.localEulerAngles.y;
+		effectPool = (EffectGamepool)FindObjectOfType(typeof(EffectGamepool));
 		AnimationStep = 0;
 		donghua.animation.wrapMode = WrapMode.Loop;
 		donghua.animation["walk"].wrapMode = WrapMode.Loop;
@@ -58,7 +58,7 @@ public class XiaoBingAI : MonoBehaviour
 		donghua.animation["die2"].layer = 5;
 		donghua.animation["die2"].wrapMode = WrapMode.ClampForever;
 		donghua.animation["GuaiDead"].wrapMode = WrapMode.ClampForever;
-		mycollider = (BoxCollider)GetComponent(typeof(BoxCollider)) as BoxCollider;
+		mycollider = (BoxCollider)GetComponent(typeof(BoxCollider));
 	}
 	public virtual void Update ()
 	{
@@ -199,23 +199,23 @@ public class XiaoBingAI : MonoBehaviour
 					Direction = Mathf.Abs(Direction);
 					if (Network.isServer)
 						if (guaiId == 0)
-							networkView.RPC("RotateFacing", RPCMode.All, (object)180);
+							networkView.RPC("RotateFacing", RPCMode.All, 180);
 						else
-							networkView.RPC("RotateFacing", RPCMode.All, (object)270);
+							networkView.RPC("RotateFacing", RPCMode.All, 270);
 				}
 				if (!(transform.position.x - contacts[index].point.x <= 0))
 				{
 					Direction = -Mathf.Abs(Direction);
 					if (Network.isServer)
 						if (guaiId == 0)
-							networkView.RPC("RotateFacing", RPCMode.All, (object)0);
+							networkView.RPC("RotateFacing", RPCMode.All, 0);
 						else
-							networkView.RPC("RotateFacing", RPCMode.All, (object)90);
+							networkView.RPC("RotateFacing", RPCMode.All, 90);
 				}
 			}
 			if (collisionInfo.gameObject.tag == "Player" && !die)
 			{
-				PlayerStatus = (PrivateStatus)(collisionInfo.gameObject.GetComponent(typeof(PrivateStatus)));
+				PlayerStatus = (PrivateStatus)collisionInfo.gameObject.GetComponent(typeof(PrivateStatus));
 				// An invincible player scores myScore and kills the enemy. Otherwise the player
 				// gets beHit with this x. RequireReceiver logs an error if nothing handles it.
 				if (!PlayerStatus.isWudi)
