@@ -50,8 +50,8 @@ public class Animation3D : MonoBehaviour
 			PlayJump.jumpControl = false;
 		}
 		PlayerSound(name);
-		int num = return_ani_ID(name);
-		if (num == -1)
+		int index = return_ani_ID(name);
+		if (index == -1)
 		{
 			return;
 		}
@@ -80,27 +80,24 @@ public class Animation3D : MonoBehaviour
 		}
 		current_frame = 0f;
 		// Update reads this to chain play_after once the clip ends.
-		current_animation = num;
+		current_animation = index;
 		if (use_fade_animation)
 		{
-			if (animations[num].clipname == "Idle")
+			if (animations[index].clipname == "Idle")
 			{
-				character_pointer.animation.CrossFade(animations[num].clipname, 0.3f);
-				CallAnimation(animations[num].clipname);
+				character_pointer.animation.CrossFade(animations[index].clipname, 0.3f);
+				CallAnimation(animations[index].clipname);
 			}
 			else
 			{
-				character_pointer.animation.CrossFade(animations[num].clipname, 0.3f);
-				CallAnimation(animations[num].clipname);
+				character_pointer.animation.CrossFade(animations[index].clipname, 0.3f);
+				CallAnimation(animations[index].clipname);
 			}
 		}
 		else
 		{
 			// Without fading, every peer plays the clip and stops all others.
-			networkView.RPC("Tingzhi", RPCMode.All, new object[]
-			{
-				animations[num].clipname
-			});
+			networkView.RPC("Tingzhi", RPCMode.All, animations[index].clipname);
 		}
 	}
 

@@ -119,21 +119,20 @@ public class PlayerJumping : MonoBehaviour
 	{
 		// The first EffectGamepool in the scene is used without a null check.
 		effectPool = (EffectGamepool)FindObjectOfType(typeof(EffectGamepool));
-		playerMovement = ((PlayerMovement)GetComponent(typeof(PlayerMovement))) as PlayerMovement;
+		playerMovement = (PlayerMovement)GetComponent(typeof(PlayerMovement));
 		// If both components are present, Animation3D wins because it is assigned second.
-		if ((bool)(Animation2D)GetComponent(typeof(Animation2D))) animation_component = (Animation2D)GetComponent(typeof(Animation2D));
-		if ((bool)(Animation3D)GetComponent(typeof(Animation3D))) animation_component = (Animation3D)GetComponent(typeof(Animation3D));
-		mycollider = ((CapsuleCollider)GetComponent(typeof(CapsuleCollider))) as CapsuleCollider;
+		if (GetComponent(typeof(Animation2D))) animation_component = (Animation2D)GetComponent(typeof(Animation2D));
+		if (GetComponent(typeof(Animation3D))) animation_component = (Animation3D)GetComponent(typeof(Animation3D));
+		mycollider = (CapsuleCollider)GetComponent(typeof(CapsuleCollider));
 	}
 
 	public virtual void jump_now(int direction)
 	{
 		force_to_jump = true;
 		// A direction of 1 gives 90 and -1 gives -90, which Unity reports as 270.
-		int i = 90 * direction;
-		Vector3 vector = playerMovement.player_graphic_pointer.eulerAngles;
-		vector.y = i;
-		playerMovement.player_graphic_pointer.eulerAngles = vector;
+		Vector3 rotation = playerMovement.player_graphic_pointer.eulerAngles;
+		rotation.y = 90 * direction;
+		playerMovement.player_graphic_pointer.eulerAngles = rotation;
 		// Resetting jumped makes the next jump count as a ground jump.
 		jumped = 0;
 	}
@@ -161,7 +160,7 @@ public class PlayerJumping : MonoBehaviour
 
 		// With a capsule 2 tall this gives 1.1. A downward hit closer than this counts as
 		// standing.
-		to_bottom = ((Collider)mycollider).bounds.size.y / 2 + 0.1f;
+		to_bottom = mycollider.bounds.size.y / 2 + 0.1f;
 		bool gliding = false;
 		walljump_left = Mathf.Max(0f, walljump_left - Time.deltaTime);
 		walljump_right = Mathf.Max(0f, walljump_right - Time.deltaTime);
@@ -279,9 +278,9 @@ public class PlayerJumping : MonoBehaviour
 			}
 			// The ray reaches extents.x + 1. A wall farther than extents.x + 0.1, or no wall at
 			// all, ends the slide.
-			if (Physics.Raycast(transform.position, rayCastDirection, out hit, ((Collider)mycollider).bounds.extents.x + 1, ignore_layer))
+			if (Physics.Raycast(transform.position, rayCastDirection, out hit, mycollider.bounds.extents.x + 1, ignore_layer))
 			{
-				if (!(Vector3.Distance(transform.position, hit.point) <= ((Collider)mycollider).bounds.extents.x + 0.1f))
+				if (!(Vector3.Distance(transform.position, hit.point) <= mycollider.bounds.extents.x + 0.1f))
 				{
 					playerMovement.current_mode = playerStates.Falling;
 					if (PrivateStatusRef.isWudi)
@@ -606,7 +605,7 @@ public class PlayerJumping : MonoBehaviour
 			}
 			// Standing on an object tagged "platform" parents the player to it, so the player
 			// rides along.
-			if (!(Vector3.Distance(raycast_down.point, transform.position) >= to_bottom) && ((Component)raycast_down.transform).tag == "platform")
+			if (!(Vector3.Distance(raycast_down.point, transform.position) >= to_bottom) && raycast_down.transform.tag == "platform")
 			{
 				transform.parent = raycast_down.transform;
 			}
@@ -616,9 +615,9 @@ public class PlayerJumping : MonoBehaviour
 			}
 			// A stomp counts when the enemy is hit below to_bottom + 0.5 (1.6 for a capsule 2
 			// tall). SendMessage logs an error if no receiver has "BeHit".
-			if (((Component)raycast_down.transform).tag == "Enemy" && !(distance_to_bottom >= to_bottom + 0.5f))
+			if (raycast_down.transform.tag == "Enemy" && !(distance_to_bottom >= to_bottom + 0.5f))
 			{
-				((Component)raycast_down.transform).SendMessage("BeHit");
+				raycast_down.transform.SendMessage("BeHit");
 				Vector3 bounceVelocity = rigidbody.velocity;
 				// The bounce uses jumpattack_bounce, 5 by default.
 				bounceVelocity.y = jumpattack_bounce;
@@ -651,22 +650,14 @@ public class PlayerJumping : MonoBehaviour
 		}
 		// jixuJumpTime counts down only while jumped is 1 and playerStatusId is not 2. It is
 		// refilled from CanJixuJumpTime on each jump.
-		bool jumpTimerRunning = isJumped();
-		if (jumpTimerRunning)
-		{
-			jumpTimerRunning = jixuJumpTime > 0;
-		}
+		bool jumpTimerRunning = isJumped() && jixuJumpTime > 0;
 		if (jumpTimerRunning && PrivateStatus.playerStatusId != 2)
 		{
 			jixuJumpTime -= Time.deltaTime;
 		}
 		// This is the ground-slam. While jumped is 1 and attack is held, vertical speed is forced
 		// to -jump_strength every frame (-12.5 by default).
-		bool slamDown = isJumped();
-		if (slamDown)
-		{
-			slamDown = attackPressed;
-		}
+		bool slamDown = isJumped() && attackPressed;
 		if (slamDown)
 		{
 			if (CanJixu)
@@ -689,7 +680,7 @@ public class PlayerJumping : MonoBehaviour
 	public virtual bool isJumped()
 	{
 		// This is true only between the first jump and any air jump.
-		return (jumped != 1 ? 0 : 1) != 0;
+		return jumped == 1;
 	}
 
 	public virtual void OnCollisionEnter(Collision collisionInfo)
@@ -713,7 +704,7 @@ public class PlayerJumping : MonoBehaviour
 			ContactPoint[] contacts = collisionInfo.contacts;
 			for (int length = contacts.Length; i < length; i++)
 			{
-				if ((bool)(CapsuleCollider)GetComponent(typeof(CapsuleCollider)))
+				if (GetComponent(typeof(CapsuleCollider)))
 				{
 					// Contact points are taken in local space. x below -0.2 is the left side and x
 					// above 0.2 is the right side.
@@ -791,7 +782,7 @@ public class PlayerJumping : MonoBehaviour
 		int i = 0;
 		for (int length = contacts.Length; i < length; i++)
 		{
-			if ((bool)(CapsuleCollider)GetComponent(typeof(CapsuleCollider)))
+			if (GetComponent(typeof(CapsuleCollider)))
 			{
 				if (!(transform.InverseTransformPoint(contacts[i].point).x >= -0.2f))
 				{
@@ -825,7 +816,7 @@ public class PlayerJumping : MonoBehaviour
 	{
 		// This uses the hit stored by the last Update. It is true when that hit is farther than
 		// to_bottom or is tagged "climbgotrough".
-		return (!(Vector3.Distance(raycast_down.point, transform.position) > to_bottom || ((Component)raycast_down.transform).tag == "climbgotrough") ? 0 : 1) != 0;
+		return Vector3.Distance(raycast_down.point, transform.position) > to_bottom || raycast_down.transform.tag == "climbgotrough";
 	}
 
 	public Joysticks JoyJump;

@@ -36,7 +36,7 @@ public class PlayerKeyboardMover : MonoBehaviour
 		if (jump)
 		{
 			jump = false;
-			rigidbody.velocity = new Vector3((float)0, (float)11, (float)0);
+			rigidbody.velocity = new Vector3(0, 11, 0);
 		}
 	}
 }

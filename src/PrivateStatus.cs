@@ -160,9 +160,9 @@ public class PrivateStatus : MonoBehaviour
     }
 
     [RPC]
-    public void SmyEffect(int id, bool @bool)
+    public void SmyEffect(int id, bool active)
     {
-        effectObj[id].SetActiveRecursively(@bool);
+        effectObj[id].SetActiveRecursively(active);
     }
 
     /// <summary>
@@ -484,9 +484,9 @@ public class PrivateStatus : MonoBehaviour
         addScore(i);
     }
 
-    public void addZi(string i)
+    public void addZi(string text)
     {
-        if (networkView.isMine) EffectFontP.StartCoroutine(EffectFontP.SpawnEffect(0, this.transform, i.ToString()));
+        if (networkView.isMine) EffectFontP.StartCoroutine(EffectFontP.SpawnEffect(0, this.transform, text));
     }
 
     [RPC]
@@ -625,17 +625,17 @@ public class PrivateStatus : MonoBehaviour
     }
 
     /// <summary>
-    /// i is the attacker's x position; knockback pushes away from it. Invincibility only suppresses
-    /// the knockback. A hit while isbinghua is set just drops that state, otherwise it kills, even
+    /// attackerX is the attacker's x position; knockback pushes away from it. Invincibility only
+    /// suppresses the knockback. A hit while isbinghua is set just drops that state, otherwise it kills, even
     /// when isWudi is true.
     /// </summary>
-    public void beHit(float i)
+    public void beHit(float attackerX)
     {
         if (networkView.isMine)
         {
             if (!isWudi)
             {
-                if (i > transform.position.x) Pmove.hitTiao(-3, 3); else Pmove.hitTiao(3, 3);
+                if (attackerX > transform.position.x) Pmove.hitTiao(-3, 3); else Pmove.hitTiao(3, 3);
             }
             if (PlayerAttack.isbinghua)
             {
@@ -748,9 +748,8 @@ public class PrivateStatus : MonoBehaviour
             {
                 // Touching the flag sets a small upward y speed of 0.3, which takes the place of
                 // any fall speed as the slide starts.
-                float a = 0.3f;
                 Vector3 velocity = Pmove.rigidbody.velocity;
-                velocity.y = a;
+                velocity.y = 0.3f;
                 Pmove.rigidbody.velocity = velocity;
                 flag = collisionInfo.gameObject;
                 flagfall = true;
