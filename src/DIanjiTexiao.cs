@@ -38,11 +38,9 @@ public class DIanjiTexiao : MonoBehaviour {
 		
 		float ss=1.2f;
 		float uu=0.17f;
-		float ii=1.2f;
-		float a=ii;
 		Color  c = dianji.renderer.material.color;
 		
-		c.a = a;
+		c.a = ss;
 		dianji.renderer.material.color = c;
 		dianji.transform.localScale=new Vector3(uu,uu,uu);
 		
@@ -62,10 +60,8 @@ public class DIanjiTexiao : MonoBehaviour {
 			
 			t-=10*Time.deltaTime;
 			
-			float aa=ss;
-			
 			Color  cc = dianji.renderer.material.color;
-			cc.a = aa;
+			cc.a = ss;
 			dianji.renderer.material.color = cc;
 			dianji.transform.localScale=new Vector3(uu,uu,uu);
 			

@@ -24,8 +24,8 @@ public class InsCube : MonoBehaviour
 		// isIns and stops repeat spawns.
 		if (!isIns && other.tag == "Player" && Network.isServer)
 		{
-			cubeObj = ((GameObject)(Network.Instantiate(cubePre, transform.position, transform.rotation, 0)));
-			networkView.RPC("ins", UnityEngine.RPCMode.AllBuffered, cubeObj.networkView.viewID);
+			cubeObj = (GameObject)Network.Instantiate(cubePre, transform.position, transform.rotation, 0);
+			networkView.RPC("ins", RPCMode.AllBuffered, cubeObj.networkView.viewID);
 		}
 	}
 	[RPC]
@@ -34,7 +34,7 @@ public class InsCube : MonoBehaviour
 		// Hands the spawned cube this object's animation targets and target object, then parents it
 		// here. The cube is found by its network view, as only the server holds cubeObj.
 		cubeObj = NetworkView.Find(cubeID).gameObject;
-		bpz = ((BoxPengzhuang)(cubeObj.GetComponent(typeof(BoxPengzhuang))));
+		bpz = (BoxPengzhuang)cubeObj.GetComponent(typeof(BoxPengzhuang));
 		bpz.AniTrans = AniTrans;
 		bpz.aniTrans = aniTrans;
 		bpz.TargetObject = rr;

@@ -151,9 +151,9 @@ public class LanControl : MonoBehaviour
 							// Each host gets two copies. The first carries num and this
 							// controller. The second is shown in the list, takes the first as Des,
 							// copies its fields at Start and destroys it.
-							UseNSobjpre[m] = ((GameObject)(UnityEngine.Object.Instantiate(UseNSobj)));
-							UseNSobjpre1[m] = ((GameObject)(UnityEngine.Object.Instantiate(UseNSobj)));
-							UseNSo = ((NetWorkSelectObj)(UseNSobjpre[m].GetComponent(typeof(NetWorkSelectObj))));
+							UseNSobjpre[m] = (GameObject)UnityEngine.Object.Instantiate(UseNSobj);
+							UseNSobjpre1[m] = (GameObject)UnityEngine.Object.Instantiate(UseNSobj);
+							UseNSo = (NetWorkSelectObj)UseNSobjpre[m].GetComponent(typeof(NetWorkSelectObj));
 							UseNSo.num = m;
 							UseNSo.LC = this;
 							UFlist[m] = UseLists[m];
@@ -171,7 +171,7 @@ public class LanControl : MonoBehaviour
 						}
 						if (UseNSobjpre1[m] != null)
 						{
-							selectedItem = ((NetWorkSelectObj)(UseNSobjpre1[m].GetComponent(typeof(NetWorkSelectObj))));
+							selectedItem = (NetWorkSelectObj)UseNSobjpre1[m].GetComponent(typeof(NetWorkSelectObj));
 						}
 						if (UseNSobjpre[m] != null)
 						{
@@ -185,11 +185,11 @@ public class LanControl : MonoBehaviour
 				{
 					UnityEngine.Object.Destroy(ListObj);
 				}
-				ListObj = ((GameObject)(UnityEngine.Object.Instantiate(GamerList)));
+				ListObj = (GameObject)UnityEngine.Object.Instantiate(GamerList);
 				ListObj.transform.parent = ListPos;
 				ListObj.transform.localPosition = new Vector3(0, 0, 0);
 				ListObj.transform.localEulerAngles = Vector3.zero;
-				UISL = ((UIScrollList)(ListObj.GetComponent(typeof(UIScrollList))));
+				UISL = (UIScrollList)ListObj.GetComponent(typeof(UIScrollList));
 				UISL.prefabItems = new PrefabListItem[NNwork.Length];
 				// Slot p matches host index p, so the num a clicked item reports indexes NNwork
 				// directly.

@@ -23,7 +23,7 @@ public class NetWorkSelectObj : MonoBehaviour
 	{
 		if (Des != null)
 		{
-			NWS = ((NetWorkSelectObj)(Des.GetComponent(typeof(NetWorkSelectObj))));
+			NWS = (NetWorkSelectObj)Des.GetComponent(typeof(NetWorkSelectObj));
 			LC = NWS.LC;
 			NetWorkObj = NWS.NetWorkObj;
 			nnn = NWS.NetWorkObj;

@@ -31,8 +31,7 @@ public class NetworkMonsterInit : MonoBehaviour {
 			
 			
 			//判断必须是拥有者才能开启此脚本
-			NetworkInterpolatedTransform interpolation = null;
-			interpolation = (NetworkInterpolatedTransform) GetComponent("NetworkInterpolatedTransform");
+			NetworkInterpolatedTransform interpolation = (NetworkInterpolatedTransform) GetComponent("NetworkInterpolatedTransform");
 			// The owner turns interpolation off because its own AI moves the object directly.
 			interpolation.enabled = false;
 			
@@ -78,8 +77,7 @@ public class NetworkMonsterInit : MonoBehaviour {
 				aiFei.enabled = false;
 			}
 			
-			NetworkInterpolatedTransform interpolation = null;
-			interpolation = (NetworkInterpolatedTransform) GetComponent("NetworkInterpolatedTransform");
+			NetworkInterpolatedTransform interpolation = (NetworkInterpolatedTransform) GetComponent("NetworkInterpolatedTransform");
 			// Both branches assume a NetworkInterpolatedTransform is on the same object; without
 			// it they throw.
 			interpolation.enabled = true;

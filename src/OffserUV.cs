@@ -10,9 +10,9 @@ public class OffserUV : MonoBehaviour
 	public virtual void Update()
 	{
 		// Offset comes from total elapsed time; the rotation adds RotateY degrees every frame.
-		float num = Time.time * scrollSpeedX;
-		float num2 = Time.time * scrollSpeedY;
-		renderer.material.mainTextureOffset = new Vector2(num, num2);
+		float offsetX = Time.time * scrollSpeedX;
+		float offsetY = Time.time * scrollSpeedY;
+		renderer.material.mainTextureOffset = new Vector2(offsetX, offsetY);
 		transform.Rotate(0f, RotateY, 0f);
 	}
 }

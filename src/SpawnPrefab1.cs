@@ -22,22 +22,12 @@ public class SpawnPrefab1 : MonoBehaviour
 		if(point2) {
 			gameObject.transform.parent = point2Trans;
 			gameObject.transform.localPosition = new Vector3(0,0,0);
-			float z;
-			float n = z = gameObject.transform.position.x;
-			Vector3 f;
-			Vector3 h = f = Camera.main.transform.position;
-			float i;
-			h.x = i = n;
-			Vector3 j;
-			Camera.main.transform.position = j = h;
-			float k;
-			float o = k = gameObject.transform.position.y;
-			Vector3 l;
-			Vector3 p = l = Camera.main.transform.position;
-			float m;
-			p.y = m = o;
-			Vector3 r;
-			Camera.main.transform.position = r = p;
+			Vector3 cameraPosition = Camera.main.transform.position;
+			cameraPosition.x = gameObject.transform.position.x;
+			Camera.main.transform.position = cameraPosition;
+			cameraPosition = Camera.main.transform.position;
+			cameraPosition.y = gameObject.transform.position.y;
+			Camera.main.transform.position = cameraPosition;
 		}
 		playerPrefab = playerPrefab1;
 		// Clients poll once per frame for up to 3 seconds for an existing PrivateStatus before
@@ -47,18 +37,18 @@ public class SpawnPrefab1 : MonoBehaviour
 			while(ptime > Time.time)
 			{
 				privateStatus = (PrivateStatus)FindObjectOfType(typeof(PrivateStatus));
-				if((privateStatus != null))
+				if(privateStatus != null)
 				{
 					break;
 				}
 				yield return null;
 			}
-			if((privateStatus != null))
+			if(privateStatus != null)
 			{
 				uicl.usePS = privateStatus;
 				otherPlay = privateStatus.gameObject.transform;
 				// Spawn 2 units above the player that was found.
-				gameObject.transform.position = new Vector3((otherPlay.position.x), (otherPlay.position.y + 2), (otherPlay.position.z));
+				gameObject.transform.position = new Vector3(otherPlay.position.x, otherPlay.position.y + 2, otherPlay.position.z);
 			}
 			else
 			{
@@ -72,7 +62,7 @@ public class SpawnPrefab1 : MonoBehaviour
 	public virtual void OnNetworkLoadedLevel()
 	{
 		player = (Transform)Network.Instantiate(playerPrefab, gameObject.transform.position, gameObject.transform.rotation, 0);
-		if((privateStatus != null))
+		if(privateStatus != null)
 		{
 			privateStatus.Pmove.Remote = player.transform;
 		}

@@ -11,7 +11,7 @@ public class cubeMen : MonoBehaviour
 	}
 	public virtual void Start ()
 	{
-		GUIC = (GUIControl)(FindObjectOfType(typeof(GUIControl)));
+		GUIC = (GUIControl)FindObjectOfType(typeof(GUIControl));
 	}
 	public virtual void Update ()
 	{

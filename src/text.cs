@@ -3,11 +3,11 @@ using UnityEngine;
 [System.Serializable]
 public class text : MonoBehaviour
 {
-	private float x;
-	private float y;
-	private float z;
-	private float z2;
-	private float Dpi2;
+	private float widthSquared;
+	private float heightSquared;
+	private float sumOfSquares;
+	private float diagonal;
+	private float dpi;
 	private float size;
 	public SpriteText DpiLabel;
 	public SpriteText WidthSquaredLabel;
@@ -20,14 +20,14 @@ public class text : MonoBehaviour
 	{
 		// Diagonal in inches. Example: 1920x1080 at 96 dpi gives 3686400 + 1166400 = 4852800,
 		// whose root ≈ 2202.9, so about 22.9. A dpi of 0 gives Infinity.
-		Dpi2 = Screen.dpi;
-		DpiLabel.Text = Dpi2.ToString();
-		x = Screen.width * Screen.width;
-		WidthSquaredLabel.Text = x.ToString();
-		y = Screen.height * Screen.height;
-		z = x + y;
-		SumLabel.Text = z.ToString();
-		z2 = Mathf.Sqrt(z) / Dpi2;
-		DiagonalLabel.Text = z2.ToString();
+		dpi = Screen.dpi;
+		DpiLabel.Text = dpi.ToString();
+		widthSquared = Screen.width * Screen.width;
+		WidthSquaredLabel.Text = widthSquared.ToString();
+		heightSquared = Screen.height * Screen.height;
+		sumOfSquares = widthSquared + heightSquared;
+		SumLabel.Text = sumOfSquares.ToString();
+		diagonal = Mathf.Sqrt(sumOfSquares) / dpi;
+		DiagonalLabel.Text = diagonal.ToString();
 	}
 }
