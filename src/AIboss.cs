@@ -370,7 +370,7 @@ public class AIboss : MonoBehaviour{
 	
 		// Gives a 0.5s invulnerability window. Flashing still happens on every hit, even inside
 		// that window.
-		if(!(Time.time<=ctime)){
+		if(Time.time>ctime){
 				ctime=Time.time+0.5f;
 				// With hp 5, five accepted hits bring it to 0, and the sixth accepted hit triggers
 				// death.
@@ -389,7 +389,7 @@ public class AIboss : MonoBehaviour{
 	public virtual void BeHit(){
 		print("da le");
 		StartCoroutine(bianliang());
-		if(!(Time.time<=ctime)){
+		if(Time.time>ctime){
 				ctime=Time.time+0.5f;
 				if(!die&&hp>0){
 					hp--;

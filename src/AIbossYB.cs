@@ -209,7 +209,7 @@ public class AIbossYB : MonoBehaviour{
 		print("da le");
 		// Hits are accepted at most once every 0.5s and never after death. The flash is sent to
 		// all peers.
-		if(!(Time.time<=ctime)&&!die){
+		if(Time.time>ctime&&!die){
 			
 		
 		networkView.RPC("bianliang",RPCMode.All);

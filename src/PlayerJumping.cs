@@ -209,7 +209,7 @@ public class PlayerJumping : MonoBehaviour
 			{
 				// A slide only starts while the stick pushes toward the wall (x above 0.1 for a
 				// right wall).
-				if (!(playerMovement.return_real_axis().x <= 0.1f) && playerMovement.current_mode != playerStates.WallSlide)
+				if (playerMovement.return_real_axis().x > 0.1f && playerMovement.current_mode != playerStates.WallSlide)
 				{
 					print("this 6");
 					playerMovement.current_mode = playerStates.WallSlide;
@@ -249,7 +249,7 @@ public class PlayerJumping : MonoBehaviour
 			}
 			if (can_wallslide)
 			{
-				if (!(playerMovement.return_real_axis().x >= -0.1f) && playerMovement.current_mode != playerStates.WallSlide)
+				if (playerMovement.return_real_axis().x < -0.1f && playerMovement.current_mode != playerStates.WallSlide)
 				{
 					print("this 7");
 					playerMovement.current_mode = playerStates.WallSlide;
@@ -280,7 +280,7 @@ public class PlayerJumping : MonoBehaviour
 			// all, ends the slide.
 			if (Physics.Raycast(transform.position, rayCastDirection, out hit, mycollider.bounds.extents.x + 1, ignore_layer))
 			{
-				if (!(Vector3.Distance(transform.position, hit.point) <= mycollider.bounds.extents.x + 0.1f))
+				if (Vector3.Distance(transform.position, hit.point) > mycollider.bounds.extents.x + 0.1f)
 				{
 					playerMovement.current_mode = playerStates.Falling;
 					if (PrivateStatusRef.isWudi)
@@ -318,7 +318,7 @@ public class PlayerJumping : MonoBehaviour
 				walljump_right = 0;
 			}
 			// Easing the stick below 0.5 toward the wall also ends the slide.
-			if (!(playerMovement.return_real_axis().x >= 0.5f) && playerMovement.movement_direction == 1 || !(playerMovement.return_real_axis().x <= -0.5f) && playerMovement.movement_direction == -1)
+			if (playerMovement.return_real_axis().x < 0.5f && playerMovement.movement_direction == 1 || playerMovement.return_real_axis().x > -0.5f && playerMovement.movement_direction == -1)
 			{
 				playerMovement.current_mode = playerStates.Falling;
 				if (PrivateStatusRef.isWudi)
@@ -412,7 +412,7 @@ public class PlayerJumping : MonoBehaviour
 			}
 			// When rising stops, vertical speed drops by a further 8 once, on the switch to
 			// Falling.
-			if (!(rigidbody.velocity.y >= 0) && playerMovement.current_mode == playerStates.Jumping)
+			if (rigidbody.velocity.y < 0 && playerMovement.current_mode == playerStates.Jumping)
 			{
 				Vector3 fallVelocity = rigidbody.velocity;
 				fallVelocity.y = rigidbody.velocity.y - 8;
@@ -456,7 +456,7 @@ public class PlayerJumping : MonoBehaviour
 				}
 				// block_left is set for 0.2 s when a left wall is hit, so steering back into the
 				// wall is ignored for that time.
-				if (!(playerMovement.movex >= -0.2f) && block_left == 0)
+				if (playerMovement.movex < -0.2f && block_left == 0)
 				{
 					if (playerMovement.movement_direction == 1)
 					{
@@ -486,7 +486,7 @@ public class PlayerJumping : MonoBehaviour
 						playerMovement.current_speed += glide_air_control * Time.deltaTime;
 					}
 				}
-				if (!(playerMovement.movex <= 0.2f) && block_right == 0)
+				if (playerMovement.movex > 0.2f && block_right == 0)
 				{
 					if (playerMovement.movement_direction == -1)
 					{
@@ -576,7 +576,7 @@ public class PlayerJumping : MonoBehaviour
 				}
 			}
 			// Landing resets the jump count, the falling-speed record and both wall-jump windows.
-			if (!(Vector3.Distance(raycast_down.point, transform.position) >= to_bottom))
+			if (Vector3.Distance(raycast_down.point, transform.position) < to_bottom)
 			{
 				if (playerMovement.current_mode == playerStates.Falling || playerMovement.current_mode == playerStates.Gliding || playerMovement.current_mode == playerStates.WallSlide)
 				{
@@ -605,17 +605,17 @@ public class PlayerJumping : MonoBehaviour
 			}
 			// Standing on an object tagged "platform" parents the player to it, so the player
 			// rides along.
-			if (!(Vector3.Distance(raycast_down.point, transform.position) >= to_bottom) && raycast_down.transform.tag == "platform")
+			if (Vector3.Distance(raycast_down.point, transform.position) < to_bottom && raycast_down.transform.tag == "platform")
 			{
 				transform.parent = raycast_down.transform;
 			}
-			if (!(Vector3.Distance(raycast_down.point, transform.position) <= to_bottom) && transform.parent != null)
+			if (Vector3.Distance(raycast_down.point, transform.position) > to_bottom && transform.parent != null)
 			{
 				transform.parent = null;
 			}
 			// A stomp counts when the enemy is hit below to_bottom + 0.5 (1.6 for a capsule 2
 			// tall). SendMessage logs an error if no receiver has "BeHit".
-			if (raycast_down.transform.tag == "Enemy" && !(distance_to_bottom >= to_bottom + 0.5f))
+			if (raycast_down.transform.tag == "Enemy" && distance_to_bottom < to_bottom + 0.5f)
 			{
 				raycast_down.transform.SendMessage("BeHit");
 				Vector3 bounceVelocity = rigidbody.velocity;
@@ -708,7 +708,7 @@ public class PlayerJumping : MonoBehaviour
 				{
 					// Contact points are taken in local space. x below -0.2 is the left side and x
 					// above 0.2 is the right side.
-					if (!(transform.InverseTransformPoint(contacts[i].point).x >= -0.2f))
+					if (transform.InverseTransformPoint(contacts[i].point).x < -0.2f)
 					{
 						// The wall-jump window only opens when the graphic faces the wall it
 						// touches.
@@ -736,7 +736,7 @@ public class PlayerJumping : MonoBehaviour
 						velocity.y = playerMovement.last_velocity.y;
 						rigidbody.velocity = velocity;
 					}
-					if (!(transform.InverseTransformPoint(contacts[i].point).x <= 0.2f))
+					if (transform.InverseTransformPoint(contacts[i].point).x > 0.2f)
 					{
 						if (playerMovement.player_graphic_pointer.eulerAngles.y == 90.00001f)
 						{
@@ -784,14 +784,14 @@ public class PlayerJumping : MonoBehaviour
 		{
 			if (GetComponent(typeof(CapsuleCollider)))
 			{
-				if (!(transform.InverseTransformPoint(contacts[i].point).x >= -0.2f))
+				if (transform.InverseTransformPoint(contacts[i].point).x < -0.2f)
 				{
 					wall_left = true;
 					Vector3 position = transform.position;
 					position.x = transform.position.x + 0.005f;
 					transform.position = position;
 				}
-				if (!(transform.InverseTransformPoint(contacts[i].point).x <= 0.2f))
+				if (transform.InverseTransformPoint(contacts[i].point).x > 0.2f)
 				{
 					wall_right = true;
 					Vector3 position = transform.position;

@@ -63,7 +63,7 @@ public class XiaoBingAI : MonoBehaviour
 	public virtual void Update ()
 	{
 		// Runs every 1.5 s. Type 0 steps 1→2→3→1 (walk, jump, run); type 1 stays at step 1.
-		if (!(Time.time <= ptime))
+		if (Time.time > ptime)
 		{
 			ptime = Time.time + 1.5f;
 			if (guaiId == 0)
@@ -135,14 +135,14 @@ public class XiaoBingAI : MonoBehaviour
 						mycollider.size = showSize;
 					}
 				}
-				if (!(Time.time <= stime))
+				if (Time.time > stime)
 				{
 					stime = Time.time + 4;
 					playAni("show");
 				}
 			}
 			// While rising, take 1 unit/s off upward speed each second, on top of physics gravity.
-			if (!(rigidbody.velocity.y <= 0))
+			if (rigidbody.velocity.y > 0)
 			{
 				Vector3 fallVelocity = rigidbody.velocity;
 				fallVelocity.y = rigidbody.velocity.y - 1 * Time.deltaTime;
@@ -194,7 +194,7 @@ public class XiaoBingAI : MonoBehaviour
 			{
 				// Every contact is checked in turn, so the last one wins. A contact at exactly the
 				// enemy's x changes nothing.
-				if (!(transform.position.x - contacts[index].point.x >= 0))
+				if (transform.position.x - contacts[index].point.x < 0)
 				{
 					Direction = Mathf.Abs(Direction);
 					if (Network.isServer)
@@ -203,7 +203,7 @@ public class XiaoBingAI : MonoBehaviour
 						else
 							networkView.RPC("RotateFacing", RPCMode.All, 270);
 				}
-				if (!(transform.position.x - contacts[index].point.x <= 0))
+				if (transform.position.x - contacts[index].point.x > 0)
 				{
 					Direction = -Mathf.Abs(Direction);
 					if (Network.isServer)

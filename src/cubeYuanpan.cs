@@ -58,7 +58,7 @@ public class cubeYuanpan : MonoBehaviour
 		stime = Time.time + 1;
 		while (stime > Time.time)
 		{
-			if (!(Time.time <= ptime))
+			if (Time.time > ptime)
 				down = false;
 			yield return null;
 		}

@@ -17,7 +17,7 @@ public class qizhi : MonoBehaviour
 		// Lowers the flag once the static flagfall is set. It stops at or below -1.721464,
 		// possibly one frame's step past it.
 		if (PrivateStatus.flagfall)
-			if (!(transform.localPosition.y <= - 1.721464f))
+			if (transform.localPosition.y > - 1.721464f)
 			{
 				Vector3 position = transform.localPosition;
 				position.y = transform.localPosition.y - speed * Time.deltaTime;
