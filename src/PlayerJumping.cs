@@ -700,9 +700,8 @@ public class PlayerJumping : MonoBehaviour
 		{
 			wall_left = false;
 			wall_right = false;
-			int i = 0;
 			ContactPoint[] contacts = collisionInfo.contacts;
-			for (int length = contacts.Length; i < length; i++)
+			for (int i = 0; i < contacts.Length; i++)
 			{
 				if (GetComponent(typeof(CapsuleCollider)))
 				{
@@ -779,8 +778,7 @@ public class PlayerJumping : MonoBehaviour
 		wall_left = false;
 		wall_right = false;
 		ContactPoint[] contacts = collisionInfo.contacts;
-		int i = 0;
-		for (int length = contacts.Length; i < length; i++)
+		for (int i = 0; i < contacts.Length; i++)
 		{
 			if (GetComponent(typeof(CapsuleCollider)))
 			{
